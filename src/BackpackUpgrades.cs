@@ -180,7 +180,7 @@ public class BackpackUpgrades : UIScreen {
                 // the Stat array length rather than elementsInEachRow.
                 if (w == 0)
                 {
-                    obj.GetComponent<UIUpgradeHelper>().InitUpgrade(upgrades[w], uioh, true);
+                    obj.GetComponent<UIUpgradeHelper>().InitUpgrade(upgrades[w], uioh, true, false);
                 }
                 else if(w==upgrades.Length-1)
                 {

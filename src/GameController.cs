@@ -535,7 +535,7 @@ public class GameController : IGameEventSource
 
 			// Only these crash types add to the crash stat. Every crash type still ends the level,
 			// as unsuccessful.
-			if (crashType == Frisbee.CrashType.Obstacle ||
+			if (crashType == Frisbee.CrashType.Normal ||
 			    crashType == Frisbee.CrashType.Attractor ||
 			    crashType == Frisbee.CrashType.Water ||
 			    crashType == Frisbee.CrashType.Lava)

@@ -727,7 +727,7 @@ public class LevelEndScreen : UIScreen
 
         // Skip is shown only in a normal world whose next level exists but is still locked.
         // Otherwise the icon is shown instead of the label.
-        bool showSkip = (GameData.GetWorldType(PlayerData.instance.currentWorldIndex) == WorldType.Normal && GameController.instance.HasNextLevelInWorld() && !GameController.instance.HasUnlockedNextLevelInWorld());
+        bool showSkip = (GameData.GetWorldType(PlayerData.instance.currentWorldIndex) == GameData.WorldType.Normal && GameController.instance.HasNextLevelInWorld() && !GameController.instance.HasUnlockedNextLevelInWorld());
         overlay.buttonNextOrSkipLabel.gameObject.active = showSkip;
         overlay.buttonNextOrSkipIcon.active = !showSkip;
         overlay.missionsParent.gameObject.SetActiveRecursively(true);
@@ -1004,7 +1004,7 @@ public class LevelEndScreen : UIScreen
             }
             else
             {
-                if(GameData.GetWorldType(PlayerData.instance.currentWorldIndex) == WorldType.Normal)
+                if(GameData.GetWorldType(PlayerData.instance.currentWorldIndex) == GameData.WorldType.Normal)
                 {
                     // Skip it and load next
                     // No need to ask player if they are sure they want to do this - they'll see a UnlockLevel 

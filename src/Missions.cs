@@ -24,7 +24,7 @@ public class Missions : UIScreen
 	{
 		base.Show();
 		MissionControl missionControl = PlayerData.instance.missions;
-		for(int i = 0; i < MissionControl.MissionCount; i++)
+		for(int i = 0; i < MissionControl.SLOT_COUNT; i++)
 		{
 			// New missions are generated on opening the screen, so a completed mission stays
 			// visible until the player returns here.
@@ -49,7 +49,7 @@ public class Missions : UIScreen
 	
 	private void UpdateMissionLabels()
 	{
-		for(int i = 0; i < MissionControl.MissionCount; i++)
+		for(int i = 0; i < MissionControl.SLOT_COUNT; i++)
 		{
 			Mission m = PlayerData.instance.missions[i];
 			// missionItems must hold at least MissionCount entries or this index goes out of

@@ -65,9 +65,9 @@ public class PauseMenuScreen : UIScreen
 		UpdateMissionLabels();
 
 		var world = GameData.GetWorldType(PlayerData.instance.currentWorldIndex);
-		// The skip label shows only in a challenge world whose next level exists but is still
+		// The skip label shows only in a normal world whose next level exists but is still
 		// locked; otherwise the next icon shows.
-		bool evenHasNextLevelUnlocked = (world == GameData.WorldType.Challenge)
+		bool evenHasNextLevelUnlocked = (world == GameData.WorldType.Normal)
 			&& GameController.instance.HasNextLevelInWorld() //There is a new level.
 			&& !GameController.instance.HasUnlockedNextLevelInWorld();
 		
@@ -152,7 +152,7 @@ public class PauseMenuScreen : UIScreen
 					"Result", 
 					"PauseNext");
 			}
-			else if(GameData.GetWorldType(PlayerData.instance.currentWorldIndex) == GameData.WorldType.Challenge)
+			else if(GameData.GetWorldType(PlayerData.instance.currentWorldIndex) == GameData.WorldType.Normal)
 			{
 				// The level after the current one is offered for purchase; once bought, play moves
 				// on to it and the skip is logged.
@@ -309,7 +309,7 @@ public class PauseMenuScreen : UIScreen
 
 	private void UpdateMissionLabels()
 	{
-		for(int i = 0; i < MissionControl.MissionCount; i++)
+		for(int i = 0; i < MissionControl.SLOT_COUNT; i++)
 		{
 			Mission m = PlayerData.instance.missions[i];
 			missionItems[i].SetToMission(m);

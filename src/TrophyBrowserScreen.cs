@@ -342,7 +342,7 @@ public class TrophyBrowserScreen : UIScreen
 				}
 			}
 			
-			if(PlayerData.instance.trophyStatus[TrophyData.GetCollectionTrophy(_collection,i)] == TrophyData.LockStatus.locked)
+			if(PlayerData.instance.trophyStatus[TrophyData.GetCollectionTrophy(_collection,i)] == TrophyStatus.Locked)
 			{
 				Material tempMat = Resources.Load("materials/locked_trophy") as Material;
 				if(tempMat == null)

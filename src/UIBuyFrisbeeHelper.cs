@@ -51,10 +51,10 @@ public class UIBuyFrisbeeHelper : MonoBehaviour
         label.text = Strings.Get(FrisbeeData.GetFrisbeeName(frisbeeID));
         // The lock overlay shows only for locked frisbees unlocked with coins. The tick shows only
         // on the unlocked frisbee currently in use.
-        if (PlayerData.instance.frisbeeStatus[frisbeeID] == FrisbeeData.FrisbeeState.Locked)
+        if (PlayerData.instance.frisbeeStatus[frisbeeID] == FrisbeeStatus.Locked)
         {
             // lock = overlay setactive = true
-            if(FrisbeeData.GetFrisbeeFrisbeeUnlockType(frisbeeID) == FrisbeeData.FrisbeeUnlockType.Coin)
+            if(FrisbeeData.GetFrisbeeFrisbeeUnlockType(frisbeeID) == FrisbeeUnlockType.Coin)
             {
                 _overlay.backgroundSprite.transform.parent.gameObject.SetActiveRecursively(true);
             }

@@ -76,7 +76,7 @@ public class UILevelSelectorHelper : MonoBehaviour
 		  	if ( ls == LevelStatus.Locked ) {
 				// In main worlds only the first locked level becomes buyable. Later locked levels
 				// lose their collider and cannot be clicked.
-				if ( !availableLevelAdded && GameData.GetWorldType(PlayerData.instance.currentWorldIndex) == GameData.WorldType.Main ) {
+				if ( !availableLevelAdded && GameData.GetWorldType(PlayerData.instance.currentWorldIndex) == GameData.WorldType.Normal ) {
 			      	BoxCollider col = NGUITools.AddWidgetCollider(slots[i].gameObject);
 			        // This gives a 53x53 hit area centred vertically on the slot.
 			        col.size = new Vector3(53f,53f,0f);

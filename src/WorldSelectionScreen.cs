@@ -312,7 +312,7 @@ public class WorldSelectionScreen : UIScreen
 		// screen rather than the level list.
 		if(worldIndex == GetGiftWorldIndex())
 		{
-			if(PlayerData.instance.levelStatus[GetGiftWorldIndex(), 0] == LevelStatus.locked)
+			if(PlayerData.instance.levelStatus[GetGiftWorldIndex(), 0] == LevelStatus.Locked)
 			{
 				UIController.instance.PushScreen("giftlevelunlock");
 			}

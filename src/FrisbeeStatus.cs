@@ -1,0 +1,5 @@
+public enum FrisbeeStatus
+{
+	Locked,
+	Unlocked
+}

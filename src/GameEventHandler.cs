@@ -1,0 +1,4 @@
+namespace RWF
+{
+	public delegate void GameEventHandler(GameEventId eventId);
+}

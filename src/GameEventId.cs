@@ -1,0 +1,21 @@
+/// <summary>
+/// Events GameEventMissions wait for. GameController keeps 15 handler slots indexed by these
+/// values, so there are at most 15.
+/// </summary>
+public enum GameEventId
+{
+	GET_SILVER,
+	GET_GOLD,
+	COMPLETE_BONUS_LEVEL,
+	COMPLETE_LEVEL_WITH_TAP_AND_TILT_CONTROLS,
+	FLY_THROUGH_WINDMILL,
+	FLY_THROUGH_TREASUREROOM,
+	FLY_THROUGH_CRYSTALCAVE,
+	FLY_UNDER_WATERFALL,
+	FLY_ON_GREATWALL,
+	FLY_BY_LIGHTHOUSE,
+	CRASH_INTO_GOALRING,
+	CRASH_INTO_GOALRING_WITH_ALL_STARS_IN_LEVEL,
+	CRASH_IN_5_SECS,
+	CRASH_IN_2_SECS
+}

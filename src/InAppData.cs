@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// The coin packs sold in the coin shop, keyed by store product id. The shop shows them in this
+/// order.
+/// </summary>
+public static class InAppData
+{
+	public static Dictionary<string, InAppProfile> inAppData = new Dictionary<string, InAppProfile>
+	{
+		{ "coins_small", new InAppProfile(1000, StringID.COINS, "coins_small") },
+		{ "coins_medium", new InAppProfile(3000, StringID.COINS, "coins_medium") },
+		{ "coins_large", new InAppProfile(8000, StringID.COINS, "coins_large") },
+	};
+}

@@ -1,0 +1,9 @@
+public enum LootItemID
+{
+	StarCoins,
+	Xp,
+	Frisbee,
+	Trophy,
+	Upgrade,
+	Level
+}

@@ -1,0 +1,5 @@
+public enum TrophyStatus
+{
+	Locked,
+	Unlocked
+}
