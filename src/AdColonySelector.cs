@@ -30,6 +30,8 @@ public class AdColonySelector
 	public void PlayV4VCVideo()
 	{
 		Debug.Log("AdColonySelector: Play V4VC video");
+		// The sound setting the game restores when the attempt finishes, also when no ad starts.
+		GameController.instance._optionSoundBeforeMute = GameController.optionSound;
 		AdColony2.ShowV4VC(false, Globals.ADCOLONY_ZONEID);
 	}
 }

@@ -72,10 +72,63 @@ public class HouseKeeper : MonoBehaviour
 			screenObject.SetActiveRecursively(false);
 		}
 
+		// What the scene held beyond the inspector references: the title ribbon that these screens
+		// look up among their children, and the disc popup's own price label.
+		AddRibbon(uiObject.transform.Find(UIController.SCREEN_SETTINGS));
+		AddRibbon(uiObject.transform.Find(UIController.SCREEN_PAUSE));
+		AddRibbon(uiObject.transform.Find(UIController.SCREEN_BUYFRISBEEPOPUP));
+		uiObject.transform.Find(UIController.SCREEN_BUYFRISBEEPOPUP).gameObject.AddComponent<UICoinLabel>();
+		// The rows of the screens laid out for a number of them, and a slot for each level.
+		Screen<WorldSelectionScreen>(uiObject, UIController.SCREEN_WORLDSELECTION).grids = Resize(Screen<WorldSelectionScreen>(uiObject, UIController.SCREEN_WORLDSELECTION).grids, 1);
+		Screen<BackpackUpgrades>(uiObject, UIController.SCREEN_UPGRADES).grids = Resize(Screen<BackpackUpgrades>(uiObject, UIController.SCREEN_UPGRADES).grids, 1);
+		Screen<BuyFrisbeeScreen>(uiObject, UIController.SCREEN_BUYFRISBEES).grids = Resize(Screen<BuyFrisbeeScreen>(uiObject, UIController.SCREEN_BUYFRISBEES).grids, 2);
+		Screen<TrophyBrowserScreen>(uiObject, UIController.SCREEN_BROWSERTROPHIES).grids = Resize(Screen<TrophyBrowserScreen>(uiObject, UIController.SCREEN_BROWSERTROPHIES).grids, 2);
+		UILevelSelectorHelper levelHelper = Screen<LevelSelectionScreen>(uiObject, UIController.SCREEN_LEVELSELECTION).levelHelper;
+		levelHelper.slots = Resize(levelHelper.slots, GameData.GetLevelCount(0));
+
 		gameObject.AddComponent<MusicController>();
 
 		Debug.Log("HouseKeeper: Starting up");
 		GameController.StartUp();
+	}
+
+	private static T Screen<T>(GameObject uiObject, string name) where T : Component
+	{
+		return uiObject.transform.Find(name).GetComponent<T>();
+	}
+
+	/// <summary>
+	/// Gives a list of placeholders the count the scene held: copies of the first are added under
+	/// the same parent, or the ones past the count are destroyed.
+	/// </summary>
+	private static T[] Resize<T>(T[] components, int count) where T : Component
+	{
+		T[] result = new T[count];
+		for (int i = 0; i < Math.Max(count, components.Length); i++)
+		{
+			if (i >= components.Length)
+			{
+				result[i] = (T) Instantiate(components[0]);
+				result[i].transform.parent = components[0].transform.parent;
+			}
+			else if (i < count)
+			{
+				result[i] = components[i];
+			}
+			else
+			{
+				Destroy(components[i].gameObject);
+			}
+		}
+		return result;
+	}
+
+	private static void AddRibbon(Transform screen)
+	{
+		GameObject ribbon = new GameObject("ribbon");
+		ribbon.transform.parent = screen;
+		ribbon.AddComponent<UISlicedSprite>();
+		ribbon.AddComponent<UIRibbon>();
 	}
 
 	void Update()

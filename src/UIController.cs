@@ -90,8 +90,22 @@ public class UIController : MonoBehaviour
 
 		if (!_initializedScreens.Contains(screen))
 		{
+			// Init runs on the active screen, as every screen is active in the scene at start.
 			_initializedScreens.Add(screen);
+			NGUITools.SetActive(screen.gameObject, true);
 			screen.Init();
+		}
+
+		// A screen that is already on the stack is gone back to: the screens above it come off,
+		// as when the game resumes from pause.
+		int index = _screenStack.IndexOf(screen);
+		if (index >= 0)
+		{
+			for (int i = _screenStack.Count - 1; i >= index; i--)
+			{
+				_screenStack[i].Hide();
+			}
+			_screenStack.RemoveRange(index, _screenStack.Count - index);
 		}
 
 		UIScreen top = GetTopScreen();

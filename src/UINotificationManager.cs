@@ -30,13 +30,14 @@ public static class UINotificationManager
 
 	public static void EnqueueRankUpNotification(int newRank)
 	{
-		Enqueue(Strings.Get(StringID.NOTIFICATION_POPUP_TITLE), string.Format(Strings.Get(StringID.RANK), newRank));
+		// The hint on what a higher rank brings stands in for a "new rank" line, which the string
+		// table lacks.
+		Enqueue(string.Format(Strings.Get(StringID.RANK), newRank), Strings.Get(StringID.HINT_8));
 	}
 
 	public static void EnqueueTrophyFoundNotification(TrophyID trophyId)
 	{
-		Enqueue(TrophyData.GetCollectionName(TrophyData.FindCollectionForTrophy(trophyId)),
-			Strings.Get(TrophyData.GetTrophyName(trophyId)));
+		Enqueue(Strings.Get(StringID.BACKPACK_TAB_TROPHIES), Strings.Get(TrophyData.GetTrophyName(trophyId)));
 	}
 	#endregion // ENQUEUE
 
@@ -57,7 +58,8 @@ public static class UINotificationManager
 
 	private static void ShowNext()
 	{
-		if (_isShowing || _queue.Count == 0)
+		// Without a UIController (before the start has made it) the notifications wait in the queue.
+		if (_isShowing || _queue.Count == 0 || UIController.instance == null)
 		{
 			return;
 		}

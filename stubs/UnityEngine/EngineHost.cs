@@ -281,6 +281,24 @@ namespace UnityEngine
 			return found;
 		}
 
+		/// <summary>The method SendMessage calls: of its overloads, the one whose parameter takes the value, else the first.</summary>
+		internal static MethodInfo FindMethod(Type type, string name, object value)
+		{
+			MethodInfo found = FindMethod(type, name);
+			for (Type t = type; value != null && found != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				foreach (MethodInfo method in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					ParameterInfo[] parameters = method.GetParameters();
+					if (method.Name == name && parameters.Length == 1 && parameters[0].ParameterType.IsInstanceOfType(value))
+					{
+						return method;
+					}
+				}
+			}
+			return found;
+		}
+
 		/// <summary>Calls the method if the component's class has it; an exception is logged, as the engine does.</summary>
 		internal static object Call(Component component, string name, object value)
 		{

@@ -478,7 +478,7 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					MethodInfo method = EngineHost.FindMethod(component.GetType(), methodName);
+					MethodInfo method = EngineHost.FindMethod(component.GetType(), methodName, value);
 					if (method != null)
 					{
 						received = true;
