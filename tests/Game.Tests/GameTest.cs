@@ -22,8 +22,55 @@ public abstract class GameTest : IDisposable
 		dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Application.persistentDataPath = dataPath;
 		PlayerData.Clear();
-		typeof(GameController).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		SetStatic(typeof(GameController), "_instance", null);
+		object queue = typeof(UINotificationManager).GetField("_queue", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		queue.GetType().GetMethod("Clear").Invoke(queue, null);
+		SetStatic(typeof(UINotificationManager), "_isShowing", false);
 		Console.SetOut(_log);
+	}
+
+	static void SetStatic(Type type, string field, object value)
+	{
+		type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+	}
+
+	/// <summary>
+	/// Starts the game as the first scene does, with the HouseKeeper object, and runs frames until
+	/// the front menu shows.
+	/// </summary>
+	protected void StartTheGame()
+	{
+		new GameObject("HouseKeeper").AddComponent<HouseKeeper>();
+		RunUntil(delegate { return top == UIController.SCREEN_FRONT; });
+	}
+
+	protected void RunUntil(Func<bool> done, int maxFrames = 1000)
+	{
+		for (int i = 0; i < maxFrames && !done(); i++)
+		{
+			EngineHost.Frame();
+		}
+		Assert.True(done(), "Not reached in " + maxFrames + " frames. Log:\n" + log);
+	}
+
+	protected string top
+	{
+		get { return UIController.instance.GetTopScreenName(); }
+	}
+
+	protected T Screen<T>(string name) where T : Component
+	{
+		return UIController.instance.transform.Find(name).GetComponent<T>();
+	}
+
+	/// <summary>
+	/// Delivers a button's message to the screen pushed under that name, as its UIButtonMessage
+	/// does, and runs a frame.
+	/// </summary>
+	protected void Send(string screen, string method, object value = null)
+	{
+		UIController.instance.transform.Find(screen).gameObject.SendMessage(method, value, SendMessageOptions.RequireReceiver);
+		EngineHost.Frame();
 	}
 
 	protected string log
