@@ -436,4 +436,9 @@ public enum StringID
 	GAMECENTER_LOGIN_TITLE,
 	OK,
 	#endregion
+
+	#region Notifications
+	NOTIFICATION_RANK_UP,
+	NOTIFICATION_TROPHY_FOUND,
+	#endregion
 }

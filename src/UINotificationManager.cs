@@ -30,14 +30,12 @@ public static class UINotificationManager
 
 	public static void EnqueueRankUpNotification(int newRank)
 	{
-		// The hint on what a higher rank brings stands in for a "new rank" line, which the string
-		// table lacks.
-		Enqueue(string.Format(Strings.Get(StringID.RANK), newRank), Strings.Get(StringID.HINT_8));
+		Enqueue(Strings.Get(StringID.NOTIFICATION_RANK_UP), string.Format(Strings.Get(StringID.RANK), newRank));
 	}
 
 	public static void EnqueueTrophyFoundNotification(TrophyID trophyId)
 	{
-		Enqueue(Strings.Get(StringID.BACKPACK_TAB_TROPHIES), Strings.Get(TrophyData.GetTrophyName(trophyId)));
+		Enqueue(Strings.Get(StringID.NOTIFICATION_TROPHY_FOUND), Strings.Get(TrophyData.GetTrophyName(trophyId)));
 	}
 	#endregion // ENQUEUE
 
