@@ -138,7 +138,8 @@ public class SceneController : MonoBehaviour
 	/// </summary>
 	public void SetToMenuMode()
 	{
-		if(_frisbee != null) {
+		// A disc hidden already (after its victory flight) is inactive.
+		if(_frisbee != null && _frisbee.gameObject.active) {
 			_frisbee.Hide();
 		}
 		speedStreaks.on = false;
