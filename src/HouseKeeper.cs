@@ -78,6 +78,16 @@ public class HouseKeeper : MonoBehaviour
 		AddRibbon(uiObject.transform.Find(UIController.SCREEN_PAUSE));
 		AddRibbon(uiObject.transform.Find(UIController.SCREEN_BUYFRISBEEPOPUP));
 		uiObject.transform.Find(UIController.SCREEN_BUYFRISBEEPOPUP).gameObject.AddComponent<UICoinLabel>();
+		// The gift prompt's label sits on its button, which the prompt hides.
+		Transform giftPrompt = uiObject.transform.Find(UIController.SCREEN_GIFTLEVELUNLOCK);
+		GameObject giftButton = new GameObject("button");
+		giftButton.transform.parent = giftPrompt;
+		giftPrompt.Find("buttonlabel").parent = giftButton.transform;
+		// The backpack screens' footer with its four tabs.
+		uiObject.transform.Find(UIController.SCREEN_UPGRADES).gameObject.AddComponent<UIFooter>().myMenu = UIFooter.MyMenu.Boosts;
+		uiObject.transform.Find(UIController.SCREEN_FRISBEECOLLECTIONS).gameObject.AddComponent<UIFooter>().myMenu = UIFooter.MyMenu.Frisbees;
+		uiObject.transform.Find(UIController.SCREEN_STATISTICS).gameObject.AddComponent<UIFooter>().myMenu = UIFooter.MyMenu.Statistics;
+		uiObject.transform.Find(UIController.SCREEN_TROPHIES).gameObject.AddComponent<UIFooter>().myMenu = UIFooter.MyMenu.Trophies;
 		// The rows of the screens laid out for a number of them, and a slot for each level.
 		Screen<WorldSelectionScreen>(uiObject, UIController.SCREEN_WORLDSELECTION).grids = Resize(Screen<WorldSelectionScreen>(uiObject, UIController.SCREEN_WORLDSELECTION).grids, 1);
 		Screen<BackpackUpgrades>(uiObject, UIController.SCREEN_UPGRADES).grids = Resize(Screen<BackpackUpgrades>(uiObject, UIController.SCREEN_UPGRADES).grids, 1);
@@ -110,6 +120,8 @@ public class HouseKeeper : MonoBehaviour
 			{
 				result[i] = (T) Instantiate(components[0]);
 				result[i].transform.parent = components[0].transform.parent;
+				// Named as the scene's own are, after the field and the index (slots0, slots1...).
+				result[i].name = components[0].name.TrimEnd('0') + i;
 			}
 			else if (i < count)
 			{

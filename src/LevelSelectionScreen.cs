@@ -138,8 +138,8 @@ public class LevelSelectionScreen : UIScreen
 				
 	public void FrisbeeSelection()
 	{
-		// Integer division by 10 groups frisbee ids into sets of ten; id 23 opens set 2.
-		UIController.instance.PushBuyFrisbees((int)PlayerData.instance.currentFrisbeeId / 10);
+		// Opens the collection that holds the current disc.
+		UIController.instance.PushBuyFrisbees(FrisbeeData.FindCollectionForFrisbee(PlayerData.instance.currentFrisbeeId));
 	}
 
 	#endregion // UI CONTROLLER CALLBACKS

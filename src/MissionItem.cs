@@ -13,6 +13,15 @@ public class MissionItem : MonoBehaviour
 	public GameObject tick;
 	#endregion // INSPECTOR FIELDS
 
+	// The tick's full size, taken once: a tick animation cut short (the screen left mid-way) must
+	// not shrink the next one.
+	private Vector3 _tickScale;
+
+	void Awake()
+	{
+		_tickScale = tick.transform.localScale;
+	}
+
 	public void SetToMission(Mission mission)
 	{
 		if (mission == null)
@@ -34,14 +43,13 @@ public class MissionItem : MonoBehaviour
 	public IEnumerator AnimateTickCoroutine(float speed)
 	{
 		Transform tickTransform = tick.transform;
-		Vector3 tickScale = tickTransform.localScale;
 		NGUITools.SetActive(tick, true);
 
 		float factor = 0;
 		while (factor < 1)
 		{
 			factor = Mathf.Clamp01(factor + speed * Time.deltaTime);
-			tickTransform.localScale = tickScale * factor;
+			tickTransform.localScale = _tickScale * factor;
 			yield return null;
 		}
 	}

@@ -52,6 +52,7 @@ public class Star : LevelObject
 	{
 		if(!_pickedUp && other.gameObject.layer == Globals.LAYER_FRISBEE && SceneController.instance.GetFrisbee().isFlying) {
 			_pickedUp = true;
+			Debug.Log("Star: picked up a " + _currentType, this);
 			ShowModel();
 			GameController.instance.StarPickedUp(_currentType);
 		}

@@ -37,13 +37,13 @@ public class UIFrisbeesHelper : MonoBehaviour
 		buttonColor.hover = Color.white;
 		buttonColor.pressed = Color.grey;
 		buttonColor.defaultColor = Color.white;
-		// Index 0 gets the left margin, and the index equal to GameData.GetWorldCount() - 1 gets
+		// Index 0 gets the left margin, and the index equal to FrisbeeData.collectionCount - 1 gets
 		// the right.
 		if( _index == 0 )
 		{
 			leftMargin.enabled = true;
 		}
-		else if( _index == GameData.GetWorldCount()-1 )
+		else if( _index == FrisbeeData.collectionCount-1 )
 		{
 			rightMargin.enabled = true;
 		}

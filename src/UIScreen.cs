@@ -32,9 +32,12 @@ public abstract class UIScreen : MonoBehaviour
 		get { return true; }
 	}
 
+	/// <summary>
+	/// The screens that go back override this; the others (the load screen and the screens of a
+	/// running level) ignore the key, since popping them would leave the game without a screen.
+	/// </summary>
 	public virtual void HandleHardwareBackButtonPressed()
 	{
-		UIController.instance.PopScreen();
 	}
 
 	#endregion // UIScreen IMPLEMENTATION

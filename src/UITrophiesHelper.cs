@@ -36,13 +36,13 @@ public class UITrophiesHelper : MonoBehaviour {
 		buttonColor.hover = Color.white;
 		buttonColor.pressed = Color.grey;
 		buttonColor.defaultColor = Color.white;
-		// Index 0 gets the left margin, and the index equal to GameData.GetWorldCount() - 1 gets
+		// Index 0 gets the left margin, and the index equal to TrophyData.collectionCount - 1 gets
 		// the right.
 		if( _collection == 0 )
 		{
 			leftMargin.enabled = true;
 		}
-		else if( _collection == GameData.GetWorldCount()-1 )
+		else if( _collection == TrophyData.collectionCount-1 )
 		{
 			rightMargin.enabled = true;
 		}

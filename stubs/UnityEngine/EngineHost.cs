@@ -1,4 +1,4 @@
-// Stand-in for the engine's player loop: the host (the example program or a test) runs frames and feeds input and focus through this class.
+// Stand-in for the engine's player loop: the host (the example program or a test) runs frames and feeds input, focus, triggers and hits, and places scene objects, through this class.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -212,6 +212,35 @@ namespace UnityEngine
 				}
 			}
 		}
+
+		/// <summary>The collider the next ray cast on its layer hits, at the ray's start (the host puts it in the way); the hit clears it.</summary>
+		public static Collider obstacle;
+
+		/// <summary>A collider enters a trigger: each side's object, and the object of the Rigidbody above it, gets OnTriggerEnter with the other collider.</summary>
+		public static void EnterTrigger(Collider trigger, Collider other)
+		{
+			Touch("OnTriggerEnter", trigger, other);
+			Touch("OnTriggerEnter", other, trigger);
+		}
+
+		public static void ExitTrigger(Collider trigger, Collider other)
+		{
+			Touch("OnTriggerExit", trigger, other);
+			Touch("OnTriggerExit", other, trigger);
+		}
+
+		private static void Touch(string message, Collider collider, Collider other)
+		{
+			collider.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+			for (Transform t = collider.transform.parent; (object)t != null; t = t._parent)
+			{
+				if ((object)t.gameObject.GetExistingComponent<Rigidbody>() != null)
+				{
+					t.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+					break;
+				}
+			}
+		}
 		#endregion
 
 		#region Scene
@@ -224,6 +253,21 @@ namespace UnityEngine
 				root.CollectTree(all);
 			}
 			return all;
+		}
+
+		/// <summary>
+		/// Adds an object of a level under parent as a loaded scene holds it: a BoxCollider and the script, whose values
+		/// are set before its Awake. An ordinary object: components it lacks are null.
+		/// </summary>
+		public static Component Place(Transform parent, string name, Type script, Action<Component> values)
+		{
+			GameObject template = new GameObject(name, false, false);
+			template.Add(typeof(BoxCollider));
+			values(template.Existing(script) ?? template.Add(script));
+			GameObject placed = (GameObject)Object.Instantiate(template);
+			placed.name = name;
+			placed.transform.parent = parent;
+			return placed.Existing(script);
 		}
 
 		/// <summary>Destroys every object (kept ones too) and clears resources, placeholders, Time, Input, Screen, the level name and the PlayerPrefs cache.</summary>
@@ -248,6 +292,7 @@ namespace UnityEngine
 			quitRequested = false;
 			lastOpenedURL = null;
 			lastException = null;
+			obstacle = null;
 		}
 		#endregion
 

@@ -367,7 +367,8 @@ namespace UnityEngine
 		/// <summary>
 		/// Sets each unset inspector reference of a new component (a public or [SerializeField] field of a GameObject or
 		/// component type) to a blank placeholder child named after the field, and each empty inspector array to three.
-		/// A component type already filled above is left unset below, which ends the filling.
+		/// A component type already filled above is left unset below, which ends the filling. An unset array of a
+		/// [Serializable] class gets three entries, whose references are filled the same way.
 		/// </summary>
 		private void Fill(Component component, HashSet<Type> above)
 		{
@@ -384,14 +385,14 @@ namespace UnityEngine
 				{
 					Array array = (Array)field.GetValue(component);
 					Type element = field.FieldType.GetElementType();
-					if ((array != null && array.Length > 0) || !Fillable(element, filled))
+					if (Nested(element) ? array != null : (array != null && array.Length > 0) || !Fillable(element, filled))
 					{
 						continue;
 					}
 					array = Array.CreateInstance(element, 3);
 					for (int i = 0; i < 3; i++)
 					{
-						array.SetValue(MakeReference(element, field.Name + i, filled), i);
+						array.SetValue(Nested(element) ? MakeNested(element, field.Name + i, filled) : MakeReference(element, field.Name + i, filled), i);
 					}
 					field.SetValue(component, array);
 				}
@@ -417,6 +418,25 @@ namespace UnityEngine
 				return child;
 			}
 			return child.Add(Creatable(type));
+		}
+
+		private static bool Nested(Type type)
+		{
+			return type.IsClass && type.IsSerializable && !type.IsGenericType && type != typeof(string) && !typeof(Object).IsAssignableFrom(type);
+		}
+
+		/// <summary>A new entry of a [Serializable] class, each of its references a blank placeholder child named after entry and field.</summary>
+		private object MakeNested(Type type, string entryName, HashSet<Type> filled)
+		{
+			object entry = Activator.CreateInstance(type, true);
+			foreach (FieldInfo field in InspectorFields(type))
+			{
+				if (!field.FieldType.IsArray && field.GetValue(entry) == null && Fillable(field.FieldType, filled))
+				{
+					field.SetValue(entry, MakeReference(field.FieldType, entryName + field.Name, filled));
+				}
+			}
+			return entry;
 		}
 
 		private HashSet<Type> FilledAbove()
@@ -448,7 +468,7 @@ namespace UnityEngine
 						continue;
 					}
 					Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
-					if (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element))
+					if (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) || (field.FieldType.IsArray && Nested(element)))
 					{
 						list.Add(field);
 					}

@@ -1,22 +1,27 @@
-// Stand-in for UnityEngine's physics: there is no physics engine, so raycasts hit nothing; Rigidbody moves by its velocity each fixed step; colliders keep their settings.
+// Stand-in for UnityEngine's physics: there is no physics engine, so a ray hits only the obstacle the host puts in the way (EngineHost.obstacle); Rigidbody moves by its velocity each fixed step; colliders keep their settings.
 using System;
 
 namespace UnityEngine
 {
 	public static class Physics
 	{
-		/// <summary>Always false: there is nothing to hit.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
 		{
-			hitInfo = new RaycastHit();
-			return false;
+			return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask);
 		}
 
-		/// <summary>Always false: there is nothing to hit.</summary>
+		/// <summary>Hits the host's obstacle when the mask holds its layer, at the ray's start and facing the ray; else nothing.</summary>
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
 		{
+			Collider obstacle = EngineHost.obstacle;
 			hitInfo = new RaycastHit();
-			return false;
+			if ((object)obstacle == null || (layerMask & (1 << obstacle.gameObject.layer)) == 0)
+			{
+				return false;
+			}
+			EngineHost.obstacle = null;
+			hitInfo = new RaycastHit(obstacle, origin, -direction.normalized);
+			return true;
 		}
 	}
 
@@ -26,6 +31,14 @@ namespace UnityEngine
 		private float _distance;
 		private Vector3 _normal;
 		private Vector3 _point;
+
+		internal RaycastHit(Collider collider, Vector3 point, Vector3 normal)
+		{
+			_collider = collider;
+			_distance = 0f;
+			_normal = normal;
+			_point = point;
+		}
 
 		public Collider collider
 		{

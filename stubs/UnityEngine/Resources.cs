@@ -8,10 +8,11 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
 
-		/// <summary>A blank placeholder prefab: not in the scene (no life cycle, not found by GameObject.Find).</summary>
+		/// <summary>A blank placeholder prefab, not in the scene (no life cycle, not found by GameObject.Find); a blank material under materials/.</summary>
 		public static Object Load(string path)
 		{
-			return Load(path, typeof(GameObject));
+			// The game keeps its materials, and only them, under materials/.
+			return Load(path, path.StartsWith("materials/") ? typeof(Material) : typeof(GameObject));
 		}
 
 		/// <summary>A placeholder prefab for GameObject, else a blank asset of the type, named after the path's last part.</summary>

@@ -98,13 +98,14 @@ namespace UnityEngine
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
 
-		/// <summary>The angle between two directions in degrees, 0 to 180; 0 when either is zero.</summary>
+		/// <summary>The angle between two directions in degrees, 0 to 180; 90 when either is zero.</summary>
 		public static float Angle(Vector3 from, Vector3 to)
 		{
-			float lengths = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-			if(lengths < 1e-15f) {
-				return 0f;
+			// A (nearly) zero vector has the zero vector as its direction, which is square to any other.
+			if(from.sqrMagnitude <= 1e-10f || to.sqrMagnitude <= 1e-10f) {
+				return 90f;
 			}
+			float lengths = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
 			float cos = Mathf.Clamp(Dot(from, to) / lengths, -1f, 1f);
 			return (float)System.Math.Acos(cos) * Mathf.Rad2Deg;
 		}
