@@ -57,6 +57,10 @@ public static class Program
 		case "accel":
 			EngineHost.SetAcceleration(new Vector3(float.Parse(words[1]), float.Parse(words[2]), float.Parse(words[3])));
 			break;
+		case "orient":
+			EngineHost.SetOrientation((DeviceOrientation) Enum.Parse(typeof(DeviceOrientation), words[1]));
+			EngineHost.Frame();
+			break;
 		case "popup":
 			DeviceUtility.AnswerPopup(words[1]);
 			EngineHost.Frame();

@@ -43,8 +43,6 @@ public class HouseKeeper : MonoBehaviour
 	#endregion // SCREENS
 
 	#region MEMBERS
-	// The engine gives no device orientation here, so the last landscape orientation stays the
-	// starting one.
 	private static DeviceOrientation _lastLandscapeDeviceOrientation = DeviceOrientation.LandscapeLeft;
 
 	/// <summary>
@@ -145,6 +143,11 @@ public class HouseKeeper : MonoBehaviour
 
 	void Update()
 	{
+		if (Input.deviceOrientation == DeviceOrientation.LandscapeLeft || Input.deviceOrientation == DeviceOrientation.LandscapeRight)
+		{
+			_lastLandscapeDeviceOrientation = Input.deviceOrientation;
+		}
+
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
 			UIController.instance.HandleHardwareBackButtonPressed();

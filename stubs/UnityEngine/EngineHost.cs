@@ -182,6 +182,11 @@ namespace UnityEngine
 			Input._acceleration = a;
 		}
 
+		public static void SetOrientation(DeviceOrientation orientation)
+		{
+			Input._deviceOrientation = orientation;
+		}
+
 		/// <summary>The touches Input answers until the next call.</summary>
 		public static void SetTouches(params Touch[] touches)
 		{

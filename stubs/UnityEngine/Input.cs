@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Input and Touch: mouse, touches, acceleration and the back key, all set by the host through EngineHost.
+// Stand-in for UnityEngine's Input and Touch: mouse, touches, acceleration, the device's orientation and the back key, all set by the host through EngineHost.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,6 +12,7 @@ namespace UnityEngine
 		private static bool _mouseUp;
 		internal static Touch[] _touches = new Touch[0];
 		internal static Vector3 _acceleration;
+		internal static DeviceOrientation _deviceOrientation;
 		internal static readonly HashSet<KeyCode> _keysDown = new HashSet<KeyCode>();
 		#endregion
 
@@ -53,6 +54,11 @@ namespace UnityEngine
 			get { return _acceleration; }
 		}
 
+		public static DeviceOrientation deviceOrientation
+		{
+			get { return _deviceOrientation; }
+		}
+
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return _keysDown.Contains(key);
@@ -88,6 +94,7 @@ namespace UnityEngine
 			_mouseHeld = false;
 			_touches = new Touch[0];
 			_acceleration = Vector3.zero;
+			_deviceOrientation = DeviceOrientation.Unknown;
 		}
 		#endregion
 	}

@@ -22,11 +22,41 @@ public abstract class GameTest : IDisposable
 		dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Application.persistentDataPath = dataPath;
 		PlayerData.Clear();
+		// What outlasts a test in statics: the game's controller and options (read again from the
+		// fresh PlayerPrefs), the notification queue, the device's orientation, the store with its
+		// products and purchases, the in-app manager and the ad plugin's events.
 		SetStatic(typeof(GameController), "_instance", null);
-		object queue = typeof(UINotificationManager).GetField("_queue", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		ForgetOptions();
+		object queue = Static<object>(typeof(UINotificationManager), "_queue");
 		queue.GetType().GetMethod("Clear").Invoke(queue, null);
 		SetStatic(typeof(UINotificationManager), "_isShowing", false);
+		SetStatic(typeof(HouseKeeper), "_lastLandscapeDeviceOrientation", DeviceOrientation.LandscapeLeft);
+		foreach (string field in new[] { "productsReceived", "productsFailed", "purchaseCompleted", "purchaseFailed" })
+		{
+			SetStatic(typeof(AppStore), field, null);
+		}
+		Static<System.Collections.IDictionary>(typeof(AppStore), "_products").Clear();
+		Static<System.Collections.IList>(typeof(AppStore), "_pendingPurchases").Clear();
+		SetStatic(typeof(InAppManager), "_instance", null);
+		foreach (string field in new[] { "onAdAttemptFinished", "onAdAvailabilityChange", "onAdStarted", "onV4VCReward" })
+		{
+			SetStatic(typeof(AdColony2), field, null);
+		}
+		AdColonySelector._eventsAdded = false;
 		Console.SetOut(_log);
+	}
+
+	/// <summary>
+	/// The options are read again from PlayerPrefs on their next use, as at a new start.
+	/// </summary>
+	protected static void ForgetOptions()
+	{
+		SetStatic(typeof(GameController), "_optionsLoaded", false);
+	}
+
+	protected static T Static<T>(Type type, string field)
+	{
+		return (T) type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 	}
 
 	static void SetStatic(Type type, string field, object value)
@@ -81,6 +111,7 @@ public abstract class GameTest : IDisposable
 	public virtual void Dispose()
 	{
 		Console.SetOut(_console);
+		ForgetOptions();
 		EngineHost.Reset();
 		if (Directory.Exists(dataPath))
 		{

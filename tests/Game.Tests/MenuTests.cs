@@ -3,27 +3,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The start and the menus it opens, driven as a player does. The options are static in
-/// GameController: each test reads them again from its own PlayerPrefs, and leaves none loaded.
+/// The start and the menus it opens, driven as a player does.
 /// </summary>
 public class MenuTests : GameTest
 {
-	public MenuTests()
-	{
-		ForgetOptions();
-	}
-
-	public override void Dispose()
-	{
-		base.Dispose();
-		ForgetOptions();
-	}
-
-	static void ForgetOptions()
-	{
-		typeof(GameController).GetField("_optionsLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-	}
-
 	static T Field<T>(object owner, string name)
 	{
 		return (T) owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);

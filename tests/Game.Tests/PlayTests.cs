@@ -10,12 +10,6 @@ using Xunit;
 /// </summary>
 public class PlayTests : GameTest
 {
-	public PlayTests()
-	{
-		// The options are static: a scheme chosen in another test is read again from the fresh save.
-		typeof(GameController).GetField("_optionsLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-	}
-
 	Frisbee disc
 	{
 		get { return SceneController.instance.GetFrisbee(); }
@@ -144,6 +138,11 @@ public class PlayTests : GameTest
 		EngineHost.SetAcceleration(new Vector3(0.4f, 0f, 0f));
 		EngineHost.Frames(10);
 		Assert.True(disc.currentVelocity.x > x);
+		x = disc.currentVelocity.x;
+		// The device turned the other way round: the same tilt steers the other way.
+		EngineHost.SetOrientation(DeviceOrientation.LandscapeRight);
+		EngineHost.Frames(10);
+		Assert.True(disc.currentVelocity.x < x);
 		x = disc.currentVelocity.x;
 		GameController.optionControlScheme = GameController.ControlScheme.Mouse;
 		Mouse(0, 384, false);

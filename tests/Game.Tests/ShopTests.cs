@@ -5,41 +5,13 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The coin shop, the purchases with coins and the backpack. Besides GameTest's reset, each test
-/// starts with a store that knows no products and no purchase, a new InAppManager, and the ad
-/// plugin's events unhooked, since these live in statics that outlast a test.
+/// The coin shop, the purchases with coins and the backpack.
 /// </summary>
 public class ShopTests : GameTest
 {
-	public ShopTests()
-	{
-		foreach (string field in new[] { "productsReceived", "productsFailed", "purchaseCompleted", "purchaseFailed" })
-		{
-			SetStatic(typeof(AppStore), field, null);
-		}
-		((System.Collections.IDictionary) Static(typeof(AppStore), "_products")).Clear();
-		((System.Collections.IList) Static(typeof(AppStore), "_pendingPurchases")).Clear();
-		SetStatic(typeof(InAppManager), "_instance", null);
-		foreach (string field in new[] { "onAdAttemptFinished", "onAdAvailabilityChange", "onAdStarted", "onV4VCReward" })
-		{
-			SetStatic(typeof(AdColony2), field, null);
-		}
-		AdColonySelector._eventsAdded = false;
-	}
-
-	static object Static(Type type, string field)
-	{
-		return type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-	}
-
-	static void SetStatic(Type type, string field, object value)
-	{
-		type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
-	}
-
 	static void Raise(string adEvent, params object[] args)
 	{
-		((Delegate) Static(typeof(AdColony2), adEvent)).DynamicInvoke(args);
+		Static<Delegate>(typeof(AdColony2), adEvent).DynamicInvoke(args);
 	}
 
 	T[] All<T>(string screen) where T : Component
