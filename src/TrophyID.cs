@@ -1,19 +1,10 @@
 /// <summary>
-/// Every trophy, Trophy_W_N with W the collection's set and N its place in it; the values run from
-/// 0 in this order, as TrophyStatusIndex and TrophyData index them.
+/// Every trophy, Trophy_W_N with W its set and N its place in it. The values run from 0 ten to a
+/// collection, in TrophyData's collection order, as TrophyStatusIndex and the trophy browser index
+/// them.
 /// </summary>
 public enum TrophyID
 {
-	Trophy_1_1,
-	Trophy_1_2,
-	Trophy_1_3,
-	Trophy_1_4,
-	Trophy_1_5,
-	Trophy_1_6,
-	Trophy_1_7,
-	Trophy_1_8,
-	Trophy_1_9,
-	Trophy_1_10,
 	Trophy_2_1,
 	Trophy_2_2,
 	Trophy_2_3,
@@ -34,6 +25,26 @@ public enum TrophyID
 	Trophy_3_8,
 	Trophy_3_9,
 	Trophy_3_10,
+	Trophy_6_1,
+	Trophy_6_2,
+	Trophy_6_3,
+	Trophy_6_4,
+	Trophy_6_5,
+	Trophy_6_6,
+	Trophy_6_7,
+	Trophy_6_8,
+	Trophy_6_9,
+	Trophy_6_10,
+	Trophy_1_1,
+	Trophy_1_2,
+	Trophy_1_3,
+	Trophy_1_4,
+	Trophy_1_5,
+	Trophy_1_6,
+	Trophy_1_7,
+	Trophy_1_8,
+	Trophy_1_9,
+	Trophy_1_10,
 	Trophy_4_1,
 	Trophy_4_2,
 	Trophy_4_3,
@@ -54,14 +65,4 @@ public enum TrophyID
 	Trophy_5_8,
 	Trophy_5_9,
 	Trophy_5_10,
-	Trophy_6_1,
-	Trophy_6_2,
-	Trophy_6_3,
-	Trophy_6_4,
-	Trophy_6_5,
-	Trophy_6_6,
-	Trophy_6_7,
-	Trophy_6_8,
-	Trophy_6_9,
-	Trophy_6_10,
 }
