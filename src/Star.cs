@@ -38,6 +38,7 @@ public class Star : LevelObject
 	/// </summary>
 	private StarType _currentType;
 	private bool _pickedUp;
+	private Vector3 _triggerSize;
 
 	#endregion
 
@@ -46,6 +47,10 @@ public class Star : LevelObject
 	private void Awake()
 	{
 		_currentType = starType;
+		BoxCollider trigger = collider as BoxCollider;
+		if(trigger != null) {
+			_triggerSize = trigger.size;
+		}
 	}
 
 	private void OnTriggerEnter(Collider other)
@@ -82,12 +87,17 @@ public class Star : LevelObject
 	}
 
 	/// <summary>
-	/// Makes the star collectable again and shows the model of its current type.
+	/// Makes the star collectable again and shows the model of its current type. The star magnet
+	/// upgrade widens the trigger by its effect (1 before it is bought).
 	/// </summary>
 	public override void ResetLevelObject()
 	{
 		_pickedUp = false;
 		ShowModel();
+		BoxCollider trigger = collider as BoxCollider;
+		if(trigger != null) {
+			trigger.size = _triggerSize * PlayerData.instance.GetEffectForCurrentLevel(Stat.StarMagnetLevel);
+		}
 	}
 
 	#endregion

@@ -151,6 +151,18 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
+	public void TheStarMagnetWidensTheStarsTriggersAtTheStart()
+	{
+		PlayerData.instance.stats[Stat.StarMagnetLevel] = 2;
+		Play(0, 1);
+		Star star = Place<Star>("Star");
+		Vector3 size = ((BoxCollider) star.collider).size;
+		Send("ingame", "PauseButtonClicked");
+		Send("pause", "RestartButtonClicked");
+		Assert.Equal(size * UpgradeData.GetEffect(Stat.StarMagnetLevel, 2), ((BoxCollider) star.collider).size);
+	}
+
+	[Fact]
 	public void PickupsCountOnceInFlightAndTheTrophyUnlocksOnce()
 	{
 		Play(0, 1);
