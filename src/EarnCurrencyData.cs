@@ -73,9 +73,9 @@ public static class EarnCurrencyData
 
 	public static EarnCurrencyProfile[] profiles = {
 		new EarnCurrencyProfile(SPONSORED_VIDEO_ID,
-		                        StringID.SCREEN_BUY_COINS_TITLE,
-		                        StringID.LEVELEND_GIFT_COINS,
-		                        StringID.SCREEN_FRONT_BUTTON_GETCOINS,
+		                        StringID.EARN_VIDEO_TITLE,
+		                        StringID.EARN_VIDEO_DESCRIPTION,
+		                        StringID.EARN_VIDEO_PRICE,
 		                        50,
 		                        "earn_video"),
 	};

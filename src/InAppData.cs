@@ -8,8 +8,8 @@ public static class InAppData
 {
 	public static Dictionary<string, InAppProfile> inAppData = new Dictionary<string, InAppProfile>
 	{
-		{ "coins_small", new InAppProfile(1000, StringID.COINS, "coins_small") },
-		{ "coins_medium", new InAppProfile(3000, StringID.COINS, "coins_medium") },
-		{ "coins_large", new InAppProfile(8000, StringID.COINS, "coins_large") },
+		{ "coins_small", new InAppProfile(1000, StringID.INAPP_PACK_DESCRIPTION, "coins_small") },
+		{ "coins_medium", new InAppProfile(3000, StringID.INAPP_PACK_DESCRIPTION, "coins_medium") },
+		{ "coins_large", new InAppProfile(8000, StringID.INAPP_PACK_DESCRIPTION, "coins_large") },
 	};
 }

@@ -437,6 +437,13 @@ public enum StringID
 	OK,
 	#endregion
 
+	#region Coin shop offers
+	EARN_VIDEO_TITLE,
+	EARN_VIDEO_DESCRIPTION,
+	EARN_VIDEO_PRICE,
+	INAPP_PACK_DESCRIPTION,
+	#endregion
+
 	#region Notifications
 	NOTIFICATION_RANK_UP,
 	NOTIFICATION_TROPHY_FOUND,
