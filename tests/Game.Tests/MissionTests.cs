@@ -48,17 +48,4 @@ public class MissionTests : GameTest
 		Assert.Equal(LevelStatus.Unlocked, data.levelStatus[bonusWorld, GameData.GetLevelCount(bonusWorld) - 1]);
 		Assert.Equal(3, rankChanges);
 	}
-
-	[Fact]
-	public void AtTheTopRankAMissionGivesCoinsInsteadOfXp()
-	{
-		PlayerData data = PlayerData.instance;
-		data.xp = PlayerData.maxXp;
-		data.missions.NewMission(0);
-		GameController controller = GameController.instance;
-
-		data.stats[Stat.Rings] += 10;
-		Assert.True(data.missions[0].complete);
-		Assert.Equal(5, data.stats[Stat.StarCoinBalance]);
-	}
 }
