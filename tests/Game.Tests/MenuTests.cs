@@ -61,6 +61,25 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void OnlyTheTopScreenShowsAndPushingAScreenOnTheStackGoesBackToIt()
+	{
+		StartTheGame();
+		GameObject front = Screen<UIScreen>("front").gameObject;
+		UIController.instance.PushScreen("worldselection");
+		Assert.False(front.activeSelf);
+		UIController.instance.PushScreen("levelselection");
+		UIController.instance.PushScreen("worldselection");
+		Assert.Equal("worldselection", top);
+		Assert.False(Screen<UIScreen>("levelselection").gameObject.activeSelf);
+		UIController.instance.PopScreen();
+		Assert.Equal("front", top);
+		Assert.True(front.activeSelf);
+		UIController.instance.PopAll();
+		Assert.Null(top);
+		Assert.False(front.activeSelf);
+	}
+
+	[Fact]
 	public void BackOnTheFrontMenuAsksAndQuitsOnlyOnOk()
 	{
 		StartTheGame();
