@@ -87,10 +87,14 @@ public class HouseKeeper : MonoBehaviour
 		uiObject.transform.Find(UIController.SCREEN_STATISTICS).gameObject.AddComponent<UIFooter>().myMenu = UIFooter.MyMenu.Statistics;
 		uiObject.transform.Find(UIController.SCREEN_TROPHIES).gameObject.AddComponent<UIFooter>().myMenu = UIFooter.MyMenu.Trophies;
 		// The rows of the screens laid out for a number of them, and a slot for each level.
-		Screen<WorldSelectionScreen>(uiObject, UIController.SCREEN_WORLDSELECTION).grids = Resize(Screen<WorldSelectionScreen>(uiObject, UIController.SCREEN_WORLDSELECTION).grids, 1);
-		Screen<BackpackUpgrades>(uiObject, UIController.SCREEN_UPGRADES).grids = Resize(Screen<BackpackUpgrades>(uiObject, UIController.SCREEN_UPGRADES).grids, 1);
-		Screen<BuyFrisbeeScreen>(uiObject, UIController.SCREEN_BUYFRISBEES).grids = Resize(Screen<BuyFrisbeeScreen>(uiObject, UIController.SCREEN_BUYFRISBEES).grids, 2);
-		Screen<TrophyBrowserScreen>(uiObject, UIController.SCREEN_BROWSERTROPHIES).grids = Resize(Screen<TrophyBrowserScreen>(uiObject, UIController.SCREEN_BROWSERTROPHIES).grids, 2);
+		WorldSelectionScreen worldSelection = Screen<WorldSelectionScreen>(uiObject, UIController.SCREEN_WORLDSELECTION);
+		worldSelection.grids = Resize(worldSelection.grids, 1);
+		BackpackUpgrades upgrades = Screen<BackpackUpgrades>(uiObject, UIController.SCREEN_UPGRADES);
+		upgrades.grids = Resize(upgrades.grids, 1);
+		BuyFrisbeeScreen buyFrisbees = Screen<BuyFrisbeeScreen>(uiObject, UIController.SCREEN_BUYFRISBEES);
+		buyFrisbees.grids = Resize(buyFrisbees.grids, 2);
+		TrophyBrowserScreen trophyBrowser = Screen<TrophyBrowserScreen>(uiObject, UIController.SCREEN_BROWSERTROPHIES);
+		trophyBrowser.grids = Resize(trophyBrowser.grids, 2);
 		UILevelSelectorHelper levelHelper = Screen<LevelSelectionScreen>(uiObject, UIController.SCREEN_LEVELSELECTION).levelHelper;
 		levelHelper.slots = Resize(levelHelper.slots, GameData.GetLevelCount(0));
 
