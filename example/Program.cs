@@ -112,10 +112,35 @@ public static class Program
 			Frisbee frisbee = SceneController.instance.GetFrisbee();
 			Console.WriteLine("Disc: " + (frisbee.isFlying ? "flying" : frisbee.isCrashed ? "crashed" : "not flying") + " at " + frisbee.transformCached.position + ", velocity " + frisbee.currentVelocity);
 			break;
+		case "show":
+			// show PATH: whether that object of the UI (a path as for send, from the UIController)
+			// is shown, with the widgets shown on it and in each of its children ([...], or - for a
+			// hidden child): a label's text, a sprite's name.
+			string path = string.Join(" ", words, 1, words.Length - 1);
+			Transform part = FindPath(UIController.instance.transform, path);
+			UIWidget own = part.GetComponent<UIWidget>();
+			string shown = own != null ? Widgets(own) : "";
+			foreach (Transform child in part)
+			{
+				shown += child.gameObject.activeInHierarchy ? " [" + Widgets(child.GetComponentsInChildren<UIWidget>()) + "]" : " -";
+			}
+			Console.WriteLine(path + ": " + (part.gameObject.activeInHierarchy ? "shown " + shown.Trim() : "hidden"));
+			break;
 		default:
 			Console.WriteLine("Unknown command: " + words[0]);
 			break;
 		}
+	}
+
+	static string Widgets(params UIWidget[] widgets)
+	{
+		List<string> names = new List<string>();
+		foreach (UIWidget widget in widgets)
+		{
+			UILabel label = widget as UILabel;
+			names.Add(label != null ? "'" + label.text + "'" : widget.name);
+		}
+		return string.Join(" ", names);
 	}
 
 	/// <summary>
@@ -203,11 +228,21 @@ public static class Program
 		return parent;
 	}
 
+	/// <summary>
+	/// Depth first, a shown object before a hidden one of the same name (each screen has its own
+	/// OverlayPanel, say).
+	/// </summary>
 	static Transform FindChild(Transform parent, string name)
+	{
+		Transform shown = FindChild(parent, name, true);
+		return shown != null ? shown : FindChild(parent, name, false);
+	}
+
+	static Transform FindChild(Transform parent, string name, bool shownOnly)
 	{
 		foreach (Transform child in parent)
 		{
-			Transform found = child.name == name ? child : FindChild(child, name);
+			Transform found = child.name == name && (!shownOnly || child.gameObject.activeInHierarchy) ? child : FindChild(child, name, shownOnly);
 			if (found != null)
 			{
 				return found;

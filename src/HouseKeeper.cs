@@ -75,7 +75,7 @@ public class HouseKeeper : MonoBehaviour
 		AddRibbon(uiObject.transform.Find(UIController.SCREEN_SETTINGS));
 		AddRibbon(uiObject.transform.Find(UIController.SCREEN_PAUSE));
 		AddRibbon(uiObject.transform.Find(UIController.SCREEN_BUYFRISBEEPOPUP));
-		uiObject.transform.Find(UIController.SCREEN_BUYFRISBEEPOPUP).gameObject.AddComponent<UICoinLabel>();
+		UICoinLabel popupPrice = uiObject.transform.Find(UIController.SCREEN_BUYFRISBEEPOPUP).gameObject.AddComponent<UICoinLabel>();
 		// The gift prompt's label sits on its button, which the prompt hides.
 		Transform giftPrompt = uiObject.transform.Find(UIController.SCREEN_GIFTLEVELUNLOCK);
 		GameObject giftButton = new GameObject("button");
@@ -97,6 +97,28 @@ public class HouseKeeper : MonoBehaviour
 		trophyBrowser.grids = Resize(trophyBrowser.grids, 2);
 		UILevelSelectorHelper levelHelper = Screen<LevelSelectionScreen>(uiObject, UIController.SCREEN_LEVELSELECTION).levelHelper;
 		levelHelper.slots = Resize(levelHelper.slots, GameData.GetLevelCount(0));
+
+		// What the scene and the prefabs nest: the parts that the game hides and shows with their
+		// container sit inside it (the inspector filling puts each under the component's object).
+		Nest(popupPrice.transform.Find("buyButton"), popupPrice.label, popupPrice.coinIcon);
+		UIWorldHelper worldTile = worldSelection.prefabItem.GetComponent<UIWorldHelper>();
+		Nest(worldTile.buyWorld, worldTile.uiCoinLabel);
+		// The disc tile's lock overlay holds its background and price; the tick is beside it.
+		UIBuyFrisbeeOverlayHelper discCell = buyFrisbees.prefabItemOverlay.GetComponent<UIBuyFrisbeeOverlayHelper>();
+		GameObject discLock = new GameObject("lock");
+		discLock.transform.parent = discCell.transform;
+		Nest(discLock, discCell.backgroundSprite, discCell.uiCoinLabel);
+		LevelEndScreen levelEnd = Screen<LevelEndScreen>(uiObject, UIController.SCREEN_LEVELEND);
+		Nest(levelEnd.popupParent, levelEnd.popupMessage, levelEnd.popupButtonOk, levelEnd.popupButtonCancel);
+		Nest(levelEnd.popupButtonOk, levelEnd.popupButtonOkLabel);
+		Nest(levelEnd.popupButtonCancel, levelEnd.popupButtonCancelLabel);
+		LevelEndOverlay overlay = levelEnd.overlayPrefab.GetComponent<LevelEndOverlay>();
+		Nest(overlay.countUpParent, overlay.countUpStarsLabel, overlay.countUpStarCoinsLabel);
+		Nest(overlay.buttonsParent, overlay.buttonNextOrSkip, overlay.buttonRestart, overlay.buttonMainMenu, overlay.buttonStash);
+		Nest(overlay.buttonNextOrSkip, overlay.buttonNextOrSkipLabel, overlay.buttonNextOrSkipIcon, overlay.buttonNextOrSkipBg, overlay.buttonNextOrSkipBgPrimary);
+		Nest(overlay.buttonRestart, overlay.buttonRestartBg, overlay.buttonRestartBgPrimary);
+		Nest(overlay.buttonStash, overlay.stashLabel);
+		Nest(overlay.missionsParent, overlay.missionItems);
 
 		gameObject.AddComponent<MusicController>();
 
@@ -135,6 +157,23 @@ public class HouseKeeper : MonoBehaviour
 			}
 		}
 		return result;
+	}
+
+	/// <summary>
+	/// Puts each part (a GameObject or a component's object) under the container.
+	/// </summary>
+	private static void Nest(UnityEngine.Object container, params UnityEngine.Object[] parts)
+	{
+		foreach (UnityEngine.Object part in parts)
+		{
+			Of(part).parent = Of(container);
+		}
+	}
+
+	private static Transform Of(UnityEngine.Object part)
+	{
+		GameObject partObject = part as GameObject;
+		return partObject != null ? partObject.transform : ((Component) part).transform;
 	}
 
 	private static void AddRibbon(Transform screen)

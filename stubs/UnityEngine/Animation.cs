@@ -7,6 +7,8 @@ namespace UnityEngine
 	public class Animation : Behaviour, IEnumerable
 	{
 		#region Fields
+		// Seconds: longer than the world intro's fade-in (1.5 s), so that a tap can cut it short.
+		internal const float BLANK_CLIP_LENGTH = 2f;
 		private List<AnimationState> _states = new List<AnimationState>();
 		private AnimationClip _clip;
 		private bool _playAutomatically = true;
@@ -98,11 +100,12 @@ namespace UnityEngine
 			_states = _states.ConvertAll(delegate (AnimationState s) { return s.Copy(); });
 		}
 
-		/// <summary>A placeholder's animation has a blank default clip (length 0), so that animation[animation.clip.name] answers.</summary>
+		/// <summary>A placeholder's animation has a blank default clip, so that animation[animation.clip.name] answers; it lasts a nominal BLANK_CLIP_LENGTH, so that steps timed by it run as in play.</summary>
 		internal override void OnBlank()
 		{
 			AnimationClip blank = new AnimationClip();
 			blank.name = name;
+			blank.length = BLANK_CLIP_LENGTH;
 			clip = blank;
 		}
 		#endregion
@@ -196,7 +199,7 @@ namespace UnityEngine
 	{
 		private float _length;
 
-		/// <summary>Seconds; 0 for a blank clip unless set.</summary>
+		/// <summary>Seconds; 0 unless set.</summary>
 		public float length
 		{
 			get { return _length; }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -48,7 +49,15 @@ public class LevelEndTests : GameTest
 
 	bool buttonsShown
 	{
-		get { return top == "levelend" && overlay.buttonsParent.gameObject.activeSelf; }
+		get { return top == "levelend" && new[] { overlay.buttonNextOrSkip, overlay.buttonRestart, overlay.buttonMainMenu, overlay.buttonStash }.All(b => b.activeInHierarchy); }
+	}
+
+	/// <summary>
+	/// Until the footer shows that text.
+	/// </summary>
+	void WaitForFooter(string text)
+	{
+		RunUntil(delegate { return overlay.footerLabel.gameObject.activeInHierarchy && overlay.footerLabel.text == text; });
 	}
 
 	/// <summary>
@@ -59,6 +68,7 @@ public class LevelEndTests : GameTest
 		Transform popup = Screen<LevelEndScreen>("levelend").popupParent;
 		RunUntil(delegate { return popup.gameObject.activeSelf && popup.localPosition.x == 0; });
 		EngineHost.Frame();
+		Assert.True(Screen<LevelEndScreen>("levelend").popupMessage.gameObject.activeInHierarchy);
 		Assert.Equal(Strings.Get(message), Screen<LevelEndScreen>("levelend").popupMessage.text);
 	}
 
@@ -88,13 +98,14 @@ public class LevelEndTests : GameTest
 	}
 
 	[Fact]
-	public void AGoalWithStarsAndAGiftShowsTheMedalOpensTheGiftOnceCountsUpTheCoinsAndGoesOnToTheNextLevel()
+	public void AGoalWithStarsATrophyAndAGiftShowsTheMedalAndTrophyOpensTheGiftOnceCountsUpTheCoinsAndGoesOnToTheNextLevel()
 	{
 		Play(0);
 		int discs = PlayerData.instance.frisbeeStatus.ToString().Split(';').Length;
 		Pick(Star.StarType.Star, 4);
 		Pick(Star.StarType.StarCoin, 1);
 		Pick(Star.StarType.Gift, 1);
+		GameController.instance.TrophyPickedUp(TrophyID.Trophy_1_1);
 		GameController.instance.LevelComplete();
 		Assert.Equal("levelend", top);
 
@@ -102,10 +113,14 @@ public class LevelEndTests : GameTest
 		RunUntil(delegate { return threeD.medalGold.gameObject.activeSelf; });
 		Assert.False(threeD.medalSilver.gameObject.activeSelf);
 		Assert.Equal(Strings.Get(StringID.LEVELEND_HEADER_COMPLETE), overlay.headerLabel.text);
-		RunUntil(delegate { return buttonsShown; });
+		WaitForFooter(Strings.Get(StringID.LEVELEND_MEDAL_GOLD));
+		WaitForFooter(Strings.Get(TrophyData.GetTrophyName(TrophyID.Trophy_1_1)));
 		// Six pickups are six stars; one star coin plus a coin for each three stars.
-		Assert.Equal("6", overlay.countUpStarsLabel.text);
+		RunUntil(delegate { return overlay.countUpStarsLabel.gameObject.activeInHierarchy && overlay.countUpStarsLabel.text == "6"; });
+		Assert.True(overlay.countUpStarCoinsLabel.gameObject.activeInHierarchy);
 		Assert.Equal("3", overlay.countUpStarCoinsLabel.text);
+		RunUntil(delegate { return buttonsShown; });
+		Assert.All(overlay.missionItems, item => Assert.True(item.gameObject.activeInHierarchy));
 		Assert.Equal("3", StarCounter.instance.label.text);
 		Assert.Equal(1, PlayerData.instance.stats[Stat.LootBoxesOpened]);
 		Assert.Equal(discs + 1, PlayerData.instance.frisbeeStatus.ToString().Split(';').Length);
@@ -222,7 +237,7 @@ public class LevelEndTests : GameTest
 
 		GameController.instance.LevelComplete();
 		string disc = Strings.Get(FrisbeeData.GetFrisbeeName(GameData.GetBonusLevelUnlockFrisbee(GameData.GetBonusWorlds()[0], 0)));
-		RunUntil(delegate { return overlay.footerLabel.gameObject.activeSelf && overlay.footerLabel.text == disc; });
+		WaitForFooter(disc);
 		RunUntil(delegate { return buttonsShown; });
 	}
 

@@ -101,14 +101,14 @@ public class MenuTests : GameTest
 		StartTheGame();
 		Send("front", "PlayClicked");
 		UIWorldHelper china = UIController.instance.transform.Find("worldselection").GetComponentsInChildren<UIWorldHelper>()[2];
-		Assert.True(china.buyWorld.activeSelf);
+		Assert.True(china.uiCoinLabel.label.gameObject.activeInHierarchy);
 		Assert.Equal("100", china.uiCoinLabel.label.text);
 
 		Send("worldselection", "WorldClicked", china.gameObject);
 		Assert.Equal("unlockworld", top);
 		Send("unlockworld", "OkClicked");
 		Assert.Equal("worldselection", top);
-		Assert.False(china.buyWorld.activeSelf);
+		Assert.False(china.uiCoinLabel.label.gameObject.activeInHierarchy);
 		Assert.Equal("0%", china.worldCompletionLabel.text);
 		PlayerData.Clear();
 		Assert.True(PlayerData.instance.levelStatus.IsWorldUnlocked(2));

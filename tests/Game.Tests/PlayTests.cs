@@ -101,9 +101,6 @@ public class PlayTests : GameTest
 	public void TheWorldIntroPlaysTheCameraClipShowsTheWorldNameAndATapSkipsIt()
 	{
 		StartTheGame();
-		AnimationClip clip = new AnimationClip();
-		clip.length = 3f;
-		Camera.main.GetComponent<Animation>().AddClip(clip, "Main Camera");
 		Click(0, 0);
 		RunUntil(delegate { return top == "worldintro"; });
 		EngineHost.Frames(60);

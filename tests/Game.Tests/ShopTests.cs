@@ -233,9 +233,16 @@ public class ShopTests : GameTest
 		return All<UIBuyFrisbeeHelper>("buyfrisbees").First(d => d.frisbeeID == id).gameObject;
 	}
 
-	bool BuyButtonShown()
+	/// <summary>The popup's price, which shows with its buy button.</summary>
+	bool PriceShown()
 	{
-		return UIController.instance.transform.Find("buyfrisbeepopup").Find("buyButton").gameObject.active;
+		return Screen<BuyFrisbeePopup>("buyfrisbeepopup").GetComponent<UICoinLabel>().label.gameObject.activeInHierarchy;
+	}
+
+	/// <summary>The disc's overlay cell: its tick, and its lock with the price.</summary>
+	UIBuyFrisbeeOverlayHelper Cell(FrisbeeID id)
+	{
+		return (UIBuyFrisbeeOverlayHelper)typeof(UIBuyFrisbeeHelper).GetField("_overlay", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Disc(id).GetComponent<UIBuyFrisbeeHelper>());
 	}
 
 	[Fact]
@@ -245,6 +252,10 @@ public class ShopTests : GameTest
 		Send("buyfrisbees", "FrisbeeClicked", Disc(FrisbeeID.Frisbee023));
 		Assert.Equal("buyfrisbees", top);
 		Assert.Equal(FrisbeeID.Frisbee023, Reloaded().currentFrisbeeId);
+		UIBuyFrisbeeOverlayHelper chosen = Cell(FrisbeeID.Frisbee023);
+		Assert.True(chosen.tick.gameObject.activeInHierarchy);
+		Assert.False(chosen.uiCoinLabel.label.gameObject.activeInHierarchy);
+		Assert.False(Cell(FrisbeeID.Frisbee024).tick.gameObject.activeInHierarchy);
 
 		Send("buyfrisbees", "Previous");
 		Send("buyfrisbees", "Previous");
@@ -269,7 +280,7 @@ public class ShopTests : GameTest
 		OpenCollection(0);
 		Send("buyfrisbees", "FrisbeeClicked", Disc(FrisbeeID.Frisbee008));
 		Assert.Equal("buyfrisbeepopup", top);
-		Assert.True(BuyButtonShown());
+		Assert.True(PriceShown());
 		Send("buyfrisbeepopup", "BuyClicked");
 		Assert.Equal("buyfrisbees", top);
 
@@ -284,7 +295,7 @@ public class ShopTests : GameTest
 	{
 		OpenCollection(5);
 		Send("buyfrisbees", "FrisbeeClicked", Disc(FrisbeeID.Frisbee051));
-		Assert.False(BuyButtonShown());
+		Assert.False(PriceShown());
 		Assert.Matches("[0-9]", Text(Screen<BuyFrisbeePopup>("buyfrisbeepopup"), "unlockLabel"));
 		Send("buyfrisbeepopup", "BackClicked");
 		Send("buyfrisbees", "Previous");
@@ -293,7 +304,7 @@ public class ShopTests : GameTest
 
 		Send("buyfrisbees", "FrisbeeClicked", Disc(FrisbeeID.Frisbee024));
 		Assert.Equal("buyfrisbeepopup", top);
-		Assert.False(BuyButtonShown());
+		Assert.False(PriceShown());
 		Assert.Equal("", Text(Screen<BuyFrisbeePopup>("buyfrisbeepopup"), "unlockLabel"));
 	}
 
