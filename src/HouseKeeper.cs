@@ -79,8 +79,8 @@ public class HouseKeeper : MonoBehaviour
 		// The gift prompt's label sits on its button, which the prompt hides.
 		Transform giftPrompt = uiObject.transform.Find(UIController.SCREEN_GIFTLEVELUNLOCK);
 		GameObject giftButton = new GameObject("button");
-		giftButton.transform.parent = giftPrompt;
-		giftPrompt.Find("buttonlabel").parent = giftButton.transform;
+		Nest(giftPrompt, giftButton);
+		Nest(giftButton, giftPrompt.Find("buttonlabel"));
 		// The backpack screens' footer with its four tabs.
 		uiObject.transform.Find(UIController.SCREEN_UPGRADES).gameObject.AddComponent<UIFooter>().myMenu = UIFooter.MyMenu.Boosts;
 		uiObject.transform.Find(UIController.SCREEN_FRISBEECOLLECTIONS).gameObject.AddComponent<UIFooter>().myMenu = UIFooter.MyMenu.Frisbees;
@@ -106,7 +106,7 @@ public class HouseKeeper : MonoBehaviour
 		// The disc tile's lock overlay holds its background and price; the tick is beside it.
 		UIBuyFrisbeeOverlayHelper discCell = buyFrisbees.prefabItemOverlay.GetComponent<UIBuyFrisbeeOverlayHelper>();
 		GameObject discLock = new GameObject("lock");
-		discLock.transform.parent = discCell.transform;
+		Nest(discCell, discLock);
 		Nest(discLock, discCell.backgroundSprite, discCell.uiCoinLabel);
 		LevelEndScreen levelEnd = Screen<LevelEndScreen>(uiObject, UIController.SCREEN_LEVELEND);
 		Nest(levelEnd.popupParent, levelEnd.popupMessage, levelEnd.popupButtonOk, levelEnd.popupButtonCancel);
