@@ -314,7 +314,7 @@ public class BackPackFrisbees : UIScreen
 					// This maps the UI cell's screen point into cameraUI3D space at the model's
 					// own depth, so the 3D model is drawn over the 2D cell.
 					Vector3 pointInViewSpace = UIController.instance.cameraUIMain.WorldToScreenPoint(gridsOfItems[i, j].position);
-					pointInViewSpace.z = gridsOfItems3D[i, j].position.z;
+					pointInViewSpace.z = UIController.instance.cameraUI3D.WorldToScreenPoint(gridsOfItems3D[i, j].position).z;
 					Vector3 pointInWorldSpace = UIController.instance.cameraUI3D.ScreenToWorldPoint(pointInViewSpace);
 					
 					// iPad have a different screen aspect ratio.
@@ -346,7 +346,7 @@ public class BackPackFrisbees : UIScreen
 		Vector3 viewSpace = UIController.instance.cameraUIMain.WorldToScreenPoint(mainPanel.transform.position);
 		// parent3D keeps its depth and follows the main panel's screen position, so the models
 		// scroll with the panel.
-		viewSpace.z = parent3D.position.z;
+		viewSpace.z = UIController.instance.cameraUI3D.WorldToScreenPoint(parent3D.position).z;
 		Vector3 worldSpace = UIController.instance.cameraUI3D.ScreenToWorldPoint(viewSpace);
 		parent3D.transform.position = worldSpace;
 	}

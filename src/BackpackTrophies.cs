@@ -302,7 +302,7 @@ public class BackPackTrophies : UIScreen
 				for (int j = 0; j < elementsInEachRow; j++)
 				{
 					Vector3 pointInViewSpace = UIController.instance.cameraUIMain.WorldToScreenPoint(gridsOfItems[i, j].position);
-					pointInViewSpace.z = gridsOfItems3D[i, j].position.z;
+					pointInViewSpace.z = UIController.instance.cameraUI3D.WorldToScreenPoint(gridsOfItems3D[i, j].position).z;
 					Vector3 pointInWorldSpace = UIController.instance.cameraUI3D.ScreenToWorldPoint(pointInViewSpace);
 					
 					if (DeviceInfo.isIPad())
@@ -333,7 +333,7 @@ public class BackPackTrophies : UIScreen
 		Vector3 viewSpace = UIController.instance.cameraUIMain.WorldToScreenPoint(mainPanel.transform.position);
 		// parent3D keeps its depth and tracks the main panel's screen position, so the models
 		// scroll with it.
-		viewSpace.z = parent3D.position.z;
+		viewSpace.z = UIController.instance.cameraUI3D.WorldToScreenPoint(parent3D.position).z;
 		Vector3 worldSpace = UIController.instance.cameraUI3D.ScreenToWorldPoint(viewSpace);
 		parent3D.transform.position = worldSpace;
 	}

@@ -201,8 +201,10 @@ public class BackpackUpgrades : UIScreen {
     /// </summary>
     void OnDestroy()
     {
-        GameObject.Destroy(parent3D);
-        GameObject.Destroy(overlayPanel);
+        if (parent3D != null)
+            GameObject.Destroy(parent3D.gameObject);
+        if (overlayPanel != null)
+            GameObject.Destroy(overlayPanel.gameObject);
     }
 
     public bool canScroll
@@ -263,10 +265,10 @@ public class BackpackUpgrades : UIScreen {
 
     void LateUpdate()
     {
-        // Scrolling is turned off by disabling the drag panel; it is never re-enabled here.
-        if (canScroll == false && hasDragPanel == true && mainDragPanel.enabled)
+        // The drag panel is enabled exactly while scrolling is allowed.
+        if (hasDragPanel == true && mainDragPanel.enabled != canScroll)
         {
-            mainDragPanel.enabled = false;
+            mainDragPanel.enabled = canScroll;
         }
 
 
@@ -296,7 +298,7 @@ public class BackpackUpgrades : UIScreen {
                     Vector3 screenPos = UIController.instance.cameraUIMain.WorldToScreenPoint(gridsOfItems[row, w].position);
                     // Keep the model's own depth so the screen-to-world conversion returns a point
                     // on its current plane.
-                    screenPos.z = gridsOfItems3D[row, w].position.z;
+                    screenPos.z = UIController.instance.cameraUI3D.WorldToScreenPoint(gridsOfItems3D[row, w].position).z;
 
                     Vector3 worldPos = UIController.instance.cameraUI3D.ScreenToWorldPoint(screenPos);
                     worldPos.x += xPos;
@@ -309,7 +311,7 @@ public class BackpackUpgrades : UIScreen {
         // Each frame the whole 3D parent is moved to the panel's screen position, so models scroll
         // with the panel without per-item work.
         Vector3 panelPosition = UIController.instance.cameraUIMain.WorldToScreenPoint(mainPanel.transform.position);
-        panelPosition.z = parent3D.position.z;
+        panelPosition.z = UIController.instance.cameraUI3D.WorldToScreenPoint(parent3D.position).z;
 
         Vector3 parent3DPosition = UIController.instance.cameraUI3D.ScreenToWorldPoint(panelPosition);
         parent3D.transform.position = parent3DPosition;

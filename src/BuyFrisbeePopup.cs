@@ -123,6 +123,13 @@ public class BuyFrisbeePopup : UIScreen
 
     }
 
+    void OnDestroy()
+    {
+        // The 3D parent hangs under the UI camera, so it is not destroyed with the popup.
+        if (parent3D != null)
+            GameObject.Destroy(parent3D.gameObject);
+    }
+
     public override void Init()
     {
         base.Init();

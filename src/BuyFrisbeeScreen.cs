@@ -117,8 +117,10 @@ public class BuyFrisbeeScreen : UIScreen
 
     void OnDestroy()
     {
-        GameObject.Destroy(parent3D);
-        GameObject.Destroy(overlayPanel);
+        if (parent3D != null)
+            GameObject.Destroy(parent3D.gameObject);
+        if (overlayPanel != null)
+            GameObject.Destroy(overlayPanel.gameObject);
     }
 
     public void Setup(int sendCollection)
@@ -436,7 +438,7 @@ public class BuyFrisbeeScreen : UIScreen
                 {
                     //this code positions the 3drobject to the same position on the screen as its screen counterpart.
                     Vector3 screenPos = UIController.instance.cameraUIMain.WorldToScreenPoint(gridsOfItems[row, w].position);
-                    screenPos.z = gridsOfItems3D[row, w].position.z;
+                    screenPos.z = UIController.instance.cameraUI3D.WorldToScreenPoint(gridsOfItems3D[row, w].position).z;
 
                     Vector3 worldPos = UIController.instance.cameraUI3D.ScreenToWorldPoint(screenPos);
                     if (w == 0)
@@ -463,7 +465,7 @@ public class BuyFrisbeeScreen : UIScreen
         }
 
         Vector3 panelPosition = UIController.instance.cameraUIMain.WorldToScreenPoint(mainPanel.transform.position);
-        panelPosition.z = parent3D.position.z;
+        panelPosition.z = UIController.instance.cameraUI3D.WorldToScreenPoint(parent3D.position).z;
 
         Vector3 parent3DPosition = UIController.instance.cameraUI3D.ScreenToWorldPoint(panelPosition);
         parent3D.transform.position = parent3DPosition;

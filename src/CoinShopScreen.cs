@@ -323,8 +323,8 @@ public class CoinShopScreen : UIScreen {
 		uiCoinShopHelpers[0].RepositionOverlayParentNow();
 		
 		mainPanel.Refresh();
-		// Assumes a UIDraggablePanel is present, unlike Init which checks for one.
-		mainPanel.GetComponent<UIDraggablePanel>().RestrictWithinBounds(false);
+		if (mainPanel.GetComponent<UIDraggablePanel>() != null)
+			mainPanel.GetComponent<UIDraggablePanel>().RestrictWithinBounds(false);
 	}
 	
 	private void Align3DObjects()
@@ -372,15 +372,15 @@ public class CoinShopScreen : UIScreen {
 		foreach(int indexToDelete in elementsToRemoveIndices)
 		{
 			if( items[indexToDelete] != null )
+			{
+				// The helper sits on the slot's UI item, so it leaves the list with that item.
+				uiCoinShopHelpers.Remove( items[indexToDelete].GetComponent<UICoinChoiceHelper>() );
 				GameObject.Destroy( items[indexToDelete].gameObject );
+			}
 			
 			if( items3D[indexToDelete] != null )
 			{
 				GameObject.Destroy( items3D[indexToDelete].gameObject );
-				// Removing by slot index from uiCoinShopHelpers only lines up while the helper
-				// list order matches the slot order; null slots never added a helper, and this
-				// branch runs only when a 3D model exists.
-				uiCoinShopHelpers.RemoveAt( indexToDelete );
 			}
 		}
 		
@@ -390,8 +390,13 @@ public class CoinShopScreen : UIScreen {
 	
 	private void MoveAll3DObjectsLeft( int slotIndex )
 	{
-		// Cell spacing is read from the first two models, so at least two entries in items3D are
-		// needed and both must be non-null.
+		// Until LateUpdate has placed the models they all sit at one spot, and it places them from
+		// the compacted arrays, so there is nothing to shift; only then can a slot be null.
+		if (!hasSetIndividual3DItemsPosition)
+			return;
+		
+		// Cell spacing is read from the first two placed models, so at least two entries in
+		// items3D are needed.
 		float shiftBy = items3D[0].localPosition.x - items3D[1].localPosition.x;
 		
 		for (int i=slotIndex+1; i<items3D.Length;i++)
@@ -477,9 +482,9 @@ public class CoinShopScreen : UIScreen {
 			for (int i=0;i<items.Length;i++)
 			{
 				Vector3 pointInScreenSpace = UIController.instance.cameraUIMain.WorldToScreenPoint (items[i].position);
-				// Keeping the model's current z keeps its depth from the 3D camera while only x
-				// and y follow the 2D item.
-				pointInScreenSpace.z = items3D[i].position.z;
+				// The model keeps its depth from the 3D camera while only x and y follow the 2D
+				// item.
+				pointInScreenSpace.z = UIController.instance.cameraUI3D.WorldToScreenPoint(items3D[i].position).z;
 				Vector3 selectedModel3DIconWorldPoint = UIController.instance.cameraUI3D.ScreenToWorldPoint (pointInScreenSpace);
 				
 				selectedModel3DIconWorldPoint.x += shiftXCoordinateHack;
@@ -492,7 +497,7 @@ public class CoinShopScreen : UIScreen {
 		Vector3 target = UIController.instance.cameraUIMain.WorldToScreenPoint (mainPanel.transform.position);
 		// The parent keeps its own depth and tracks the panel, so all models move with scrolling
 		// after their one-time placement.
-		target.z = parent3D.position.z;;
+		target.z = UIController.instance.cameraUI3D.WorldToScreenPoint(parent3D.position).z;;
 		Vector3 worldPoint = UIController.instance.cameraUI3D.ScreenToWorldPoint (target);
 		parent3D.transform.position = worldPoint;
 	}

@@ -87,7 +87,7 @@ public class FanActivator : LevelObject {
 
     void OnDrawGizmosSelected() {
         for (int i=0; i<fanGroups.Length; i++) {
-            Gizmos.color = Color.Lerp(Color.white, Color.black, i/(float)(fanGroups.Length-1));
+            Gizmos.color = Color.Lerp(Color.white, Color.black, fanGroups.Length > 1 ? i/(float)(fanGroups.Length-1) : 0f);
             int groupCnt = fanGroups[i].fans.Length;
             for (int j=0; j<groupCnt; j++) {
                 Gizmos.DrawLine(transform.position, fanGroups[i].fans[j].transform.position);

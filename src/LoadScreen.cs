@@ -50,8 +50,11 @@ public class LoadScreen : UIScreen
 			hintLabel.text = Strings.Get(HINTS[hint]);
 		}
 
-		// A new model is instantiated on every Show; Hide only deactivates it and OnDestroy
-		// removes just the latest one.
+		// A new model is instantiated on every Show, so the one from the last showing goes first.
+		if(worldModel != null)
+		{
+			Destroy (worldModel);
+		}
 		GameObject worldModelPrefab = Resources.Load(WORLDMODEL_RESOURCE_FOLDER + GameData.GetWorldMenuModelName(PlayerData.instance.currentWorldIndex)) as GameObject;
 		worldModel = Instantiate(worldModelPrefab) as GameObject;
 		worldModel.layer = Layers.MENU;

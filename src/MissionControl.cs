@@ -108,10 +108,16 @@ public class MissionControl : IEnumerable<Mission> {
 			nextMission = 0;
 		}
 		if (nextMission < missionCount) {
-			// Skips IDs already held by other slots; there is no bounds check, so this throws if
-			// every remaining mission from nextMission onward is already current.
+			// Skips IDs already held by other slots, wrapping past the end when looping; with
+			// looping off, the slot stays empty when no mission is left.
 			while (!IsMissionAppropriate(MissionData.missions[nextMission].id)) {
-				nextMission++;
+				if (++nextMission >= missionCount) {
+					if (!loopMissions) {
+						Debug.Log("NewMission: No more missions");
+						return;
+					}
+					nextMission = 0;
+				}
 			}
 			MissionTemplate template = MissionData.missions[nextMission];
 			Mission mission = null;

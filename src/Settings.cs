@@ -217,6 +217,9 @@ public class Settings : UIScreen
 			tapCheckbox.isChecked = true; 
 			tapLabel.effectColor = Globals.SELECTOUTLINE;
 		}
+		// As with sound and music, the selected button cannot be tapped off.
+		tiltCheckbox.collider.enabled = GameController.optionControlScheme != GameController.ControlScheme.Tilt;
+		tapCheckbox.collider.enabled = GameController.optionControlScheme != GameController.ControlScheme.Tap;
 	}
 
 	#endregion // IMPLEMENTATION_DETAILS

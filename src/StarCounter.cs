@@ -156,6 +156,9 @@ public class StarCounter : MonoBehaviour
 		// and also if it is hidden (doesn't want to animate a hiding of it if it isn't shown)
 		if (instant)
 		{
+			// Ends a running slide where the shown counter sits.
+			showFactor = 1f;
+			parentObject.localPosition = Vector3.zero;
 			SetState(State.Shown);
 			SetCurrentMode(mode, autoUpdate);
 		}

@@ -119,7 +119,7 @@ public class Test3DScreen : UIScreen
 				Vector3 originalItemScreenPosition = UIController.instance.cameraUIMain.WorldToScreenPoint(items[i].position);
 				// Each model keeps its own depth and takes only its screen X and Y from the grid
 				// cell.
-				originalItemScreenPosition.z = items3D[i].position.z;
+				originalItemScreenPosition.z = UIController.instance.cameraUI3D.WorldToScreenPoint(items3D[i].position).z;
 				Vector3 newItemWordPosition = UIController.instance.cameraUI3D.ScreenToWorldPoint(originalItemScreenPosition);
 				items3D[i].position = newItemWordPosition;
 			}
@@ -129,7 +129,7 @@ public class Test3DScreen : UIScreen
 		// same position and orientation as the NGUI panel.
 		Vector3 originalPanelScreenPosition = UIController.instance.cameraUIMain.WorldToScreenPoint(mainPanel.transform.position);
 		// Runs every frame so the models follow the panel while it is dragged.
-		originalPanelScreenPosition.z = parent3D.position.z;
+		originalPanelScreenPosition.z = UIController.instance.cameraUI3D.WorldToScreenPoint(parent3D.position).z;
 		Vector3 newPanelWordPosition = UIController.instance.cameraUI3D.ScreenToWorldPoint(originalPanelScreenPosition);
 		parent3D.transform.position = newPanelWordPosition;
 	}

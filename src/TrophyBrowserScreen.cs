@@ -498,7 +498,7 @@ public class TrophyBrowserScreen : UIScreen
 					//Grid item screenpos
 					Vector3 screenPos = UIController.instance.cameraUIMain.WorldToScreenPoint(gridsOfItems[component,columns].position);
 					 
-					screenPos.z = gridsOfItems3D[component,columns].position.z;
+					screenPos.z = UIController.instance.cameraUI3D.WorldToScreenPoint(gridsOfItems3D[component,columns].position).z;
 					
 					//Set 3DItem to equivalent screenpos as gridItem
 					Vector3 worldPos = UIController.instance.cameraUI3D.ScreenToWorldPoint(screenPos);
@@ -540,7 +540,7 @@ public class TrophyBrowserScreen : UIScreen
 		// Moves the 3D parent so it follows the scrolled panel at the parent's current depth.
 		Vector3 mainPanelScreenPos = UIController.instance.cameraUIMain.WorldToScreenPoint(mainPanel.transform.position);
 		
-		mainPanelScreenPos.z = parent3D.position.z;
+		mainPanelScreenPos.z = UIController.instance.cameraUI3D.WorldToScreenPoint(parent3D.position).z;
 		
 		Vector3 mainPanelWorldPos = UIController.instance.cameraUI3D.ScreenToWorldPoint(mainPanelScreenPos);
 

@@ -192,8 +192,9 @@ public class TrophyMarker : MonoBehaviour
 			}
 			else
 			{
-				// Restores the pose from before a pickup, so a level restart shows the model again
-				// at full size.
+				// Restores the pose and the pickup animation from before a pickup, so a level
+				// restart shows the model again at full size and a new pickup animates it.
+				pickedUpFactor = 0f;
 				trophyModelTransform.position = modelBasePos;
 				trophyModelTransform.rotation = modelBaseRotation;
 				trophyModelTransform.localScale = modelBaseScale;

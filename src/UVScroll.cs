@@ -29,9 +29,10 @@ public class UVScroll : MonoBehaviour
 	{
 		_offset += velocity * Time.deltaTime;
 		
-		// Wraps an offset that has gone past 1, for example 1.3 becomes 0.3.
-		if (_offset.x > 1) _offset.x %= 1;
-		if (_offset.y > 1) _offset.y %= 1;
+		// Wraps an offset that has gone past 1 either way, for example 1.3 becomes 0.3 and -1.3
+		// becomes -0.3.
+		if (_offset.x > 1 || _offset.x < -1) _offset.x %= 1;
+		if (_offset.y > 1 || _offset.y < -1) _offset.y %= 1;
 		
 		_material.SetTextureOffset(property, _offset);
 	}

@@ -234,9 +234,9 @@ public class WorldSelectionScreen : UIScreen
 	void LateUpdate()
 	{
 		//Set if DragPanel is enabled or disabled 
-		if(!canScroll && hasDragPanel && mainDragPanel.enabled)
+		if(hasDragPanel && mainDragPanel.enabled != canScroll)
 		{
-			mainDragPanel.enabled = false;	
+			mainDragPanel.enabled = canScroll;	
 		}
 		
 		if(syncFromTransform == null)
@@ -263,7 +263,7 @@ public class WorldSelectionScreen : UIScreen
 					
 					//Grid item screenpos
 					Vector3 screenPos = UIController.instance.cameraUIMain.WorldToScreenPoint(gridsOfItems[component,columns].position);
-					screenPos.z = gridsOfItems3D[component,columns].position.z;
+					screenPos.z = UIController.instance.cameraUI3D.WorldToScreenPoint(gridsOfItems3D[component,columns].position).z;
 					
 					//Set 3DItem to equivalent screenpos as gridItem
 					Vector3 worldPos = UIController.instance.cameraUI3D.ScreenToWorldPoint(screenPos);

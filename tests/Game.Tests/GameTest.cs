@@ -13,6 +13,7 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
 	protected readonly string dataPath;
+	static readonly EarnCurrencyData.EarnCurrencyProfile[] _earners = EarnCurrencyData.profiles;
 	readonly StringWriter _log = new StringWriter();
 	readonly TextWriter _console = Console.Out;
 
@@ -24,8 +25,9 @@ public abstract class GameTest : IDisposable
 		PlayerData.Clear();
 		// What outlasts a test in statics: the game's controller and options (read again from the
 		// fresh PlayerPrefs), the notification queue, the device's orientation, the store with its
-		// products and purchases, the in-app manager and the ad plugin's events.
+		// products and purchases, the in-app manager, the ad plugin's events and the earn offers.
 		SetStatic(typeof(GameController), "_instance", null);
+		EarnCurrencyData.profiles = _earners;
 		ForgetOptions();
 		object queue = Static<object>(typeof(UINotificationManager), "_queue");
 		queue.GetType().GetMethod("Clear").Invoke(queue, null);

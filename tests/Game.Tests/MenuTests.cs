@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -221,6 +222,66 @@ public class MenuTests : GameTest
 		ForgetOptions();
 		Assert.Equal(GameController.ControlScheme.Tilt, GameController.optionControlScheme);
 		Assert.True(GameController.optionMusic && GameController.optionSound);
+	}
+
+	[Fact]
+	public void TheStarCounterShownAtOnceAfterAHideSitsInItsPlace()
+	{
+		StartTheGame();
+		StarCounter counter = StarCounter.instance;
+		counter.Show(StarCounter.Mode.StarCoins, true, false);
+		EngineHost.Frames(20);
+		counter.Hide(false);
+		EngineHost.Frames(20);
+		Assert.False(counter.gameObject.activeSelf);
+		counter.Show(StarCounter.Mode.StarCoins, true, true);
+		Assert.True(counter.gameObject.activeSelf);
+		Assert.Equal(Vector3.zero, counter.parentObject.localPosition);
+	}
+
+	[Fact]
+	public void TheWorldsAndUpgradesScrollAgainOnceScrollingIsAllowed()
+	{
+		StartTheGame();
+		Send("front", "PlayClicked");
+		WorldSelectionScreen worlds = Screen<WorldSelectionScreen>("worldselection");
+		UIDraggablePanel drag = worlds.mainPanel.GetComponent<UIDraggablePanel>();
+		worlds.canScroll = false;
+		EngineHost.Frame();
+		Assert.False(drag.enabled);
+		worlds.canScroll = true;
+		EngineHost.Frame();
+		Assert.True(drag.enabled);
+
+		Send("worldselection", "BackClicked");
+		Send("front", "BackpackClicked");
+		BackpackUpgrades upgrades = Screen<BackpackUpgrades>("upgrades");
+		drag = upgrades.mainPanel.GetComponent<UIDraggablePanel>();
+		upgrades.canScroll = false;
+		EngineHost.Frame();
+		upgrades.canScroll = true;
+		EngineHost.Frame();
+		Assert.True(drag.enabled);
+	}
+
+	[Fact]
+	public void EachLoadShowsOnlyTheModelOfItsWorld()
+	{
+		StartTheGame();
+		PlayerData.instance.levelStatus[1, 0] = LevelStatus.Unlocked;
+		Send("front", "PlayClicked");
+		Send("worldselection", "WorldClicked", 1);
+		slots[0].GetComponent<UIButtonMessage>().OnClick();
+		RunUntil(delegate { return GameController.instance.isPlaying; });
+		List<string> models = new List<string>();
+		foreach (Transform child in UIController.instance.cameraUI3D.transform)
+		{
+			if (child.name.EndsWith("(Clone)"))
+			{
+				models.Add(child.name);
+			}
+		}
+		Assert.Equal(new[] { GameData.GetWorldMenuModelName(1) + "(Clone)" }, models);
 	}
 
 	[Fact]

@@ -28,6 +28,30 @@ public class MissionTests : GameTest
 	}
 
 	[Fact]
+	public void MissionsHeldByOtherSlotsAreSkippedPastTheEndOfTheList()
+	{
+		foreach (bool loop in new[] { true, false })
+		{
+			MissionControl missions = new MissionControl();
+			missions.loopMissions = loop;
+			// The last two missions are held while the first slot asks again.
+			missions.nextMission = (uint) MissionControl.missionCount - 2;
+			missions.NewMission(1);
+			missions.NewMission(2);
+			missions.nextMission = (uint) MissionControl.missionCount - 2;
+			missions.NewMission(0);
+			if (loop)
+			{
+				Assert.Equal(MissionData.missions[0].id, missions[0].id);
+			}
+			else
+			{
+				Assert.Null(missions[0]);
+			}
+		}
+	}
+
+	[Fact]
 	public void RanksFollowTheXpTableAndARankUnlocksABonusLevel()
 	{
 		PlayerData data = PlayerData.instance;

@@ -177,6 +177,7 @@ public class PlayTests : GameTest
 		Enter(gift);
 		Enter(trophy);
 		Enter(trophy);
+		EngineHost.Frames(20);
 		Statistics stats = PlayerData.instance.stats;
 		Assert.Equal(3, GameController.instance.starsPickedUp);
 		Assert.Equal(new[] { 3, 1, 1 }, new[] { stats[Stat.Total_Bonus_Items_Collected], stats[Stat.Total_Star_Coins_Collected], stats[Stat.Total_Gifts_Collected] });
@@ -190,6 +191,16 @@ public class PlayTests : GameTest
 		Flick();
 		Enter(star);
 		Assert.Equal(1, GameController.instance.starsPickedUp);
+
+		// A trophy that is still locked at a restart shows again and is picked up again.
+		PlayerData.instance.trophyStatus[TrophyID.Trophy_1_1] = TrophyStatus.Locked;
+		GameController.instance.RestartLevel(false, false);
+		EngineHost.Frames(20);
+		Assert.True(trophy.gameObject.activeSelf);
+		Flick();
+		Enter(trophy);
+		EngineHost.Frames(20);
+		Assert.False(trophy.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -101,14 +101,67 @@ public class ShopTests : GameTest
 		Assert.Equal(0, PlayerData.instance.stats[Stat.InAppPurchases]);
 	}
 
+	/// <summary>An earn offer that the shop does not show.</summary>
+	static readonly EarnCurrencyData.EarnCurrencyProfile hiddenOffer = new EarnCurrencyData.EarnCurrencyProfile("hidden", StringID.EARN_VIDEO_TITLE, StringID.EARN_VIDEO_DESCRIPTION, StringID.EARN_VIDEO_PRICE, 50, "earn_video");
+
+	UICoinChoiceHelper[] ShownChoices()
+	{
+		return All<UICoinChoiceHelper>("coin_shop").Where(t => t.gameObject.activeInHierarchy).ToArray();
+	}
+
+	[Fact]
+	public void AFirstOfferThatDoesNotShowLeavesNoGapAndThePanelNeedNotDrag()
+	{
+		StartTheGame();
+		EarnCurrencyData.profiles = new[] { hiddenOffer, EarnCurrencyData.profiles[0] };
+		Screen<CoinShopScreen>("coin_shop").mainPanel = new GameObject("panel").AddComponent<UIPanel>();
+		Send("front", "GetCoinsClicked");
+		Assert.Equal(4, ShownChoices().Length);
+		Send("coin_shop", "EarnCoinClicked", 1);
+		Assert.Equal(4, ShownChoices().Length);
+		Assert.Null(EngineHost.lastException);
+	}
+
+	[Fact]
+	public void OffersThatStopShowingLeaveTheShopWithTheirChoices()
+	{
+		StartTheGame();
+		EarnCurrencyData.profiles = new[] { EarnCurrencyData.profiles[0], EarnCurrencyData.profiles[0] };
+		Send("front", "GetCoinsClicked");
+		Assert.Equal(5, ShownChoices().Length);
+		Send("coin_shop", "BackClicked");
+		EarnCurrencyData.profiles = new[] { hiddenOffer, hiddenOffer };
+		Send("front", "GetCoinsClicked");
+		Send("coin_shop", "BackClicked");
+		Send("front", "GetCoinsClicked");
+		Assert.Equal(3, ShownChoices().Length);
+		Assert.All(ShownChoices(), t => Assert.Equal(UICoinChoiceHelper.CoinType.inapp, t.coinType));
+		Assert.Null(EngineHost.lastException);
+	}
+
+	[Fact]
+	public void TheModelsKeepTheirDepthFromTheCameraWhereverItStands()
+	{
+		StartTheGame();
+		// The UI camera is orthographic, as NGUI's is; the 3D camera stands back from the origin.
+		UIController.instance.cameraUIMain.orthographic = true;
+		Camera camera = UIController.instance.cameraUI3D;
+		camera.transform.position = new Vector3(0f, 0f, -5f);
+		Send("front", "GetCoinsClicked");
+		EngineHost.Frames(2);
+		Transform[] models = camera.transform.Find("Parent3D").Cast<Transform>().ToArray();
+		Assert.Equal(4, models.Length);
+		Assert.All(models, m => Assert.Equal(1f, camera.WorldToScreenPoint(m.position).z, 3));
+	}
+
 	[Fact]
 	public void TheSponsoredVideoSaysNoneIsAvailableAndLeavesTheSoundAsItWas()
 	{
 		OpenCoinShop();
-		GameController.optionSound = false;
+		GameController.optionSound = true;
 		Send("coin_shop", "EarnCoinClicked", 0);
 		Assert.Contains("Popup: " + Strings.Get(StringID.NO_SPONSORED_VIDEOS_POPUP_TITLE), log);
-		Assert.False(GameController.optionSound);
+		Assert.True(GameController.optionSound);
 		Assert.Equal(0, PlayerData.instance.stats[Stat.StarCoinBalance]);
 	}
 
@@ -243,6 +296,22 @@ public class ShopTests : GameTest
 	UIBuyFrisbeeOverlayHelper Cell(FrisbeeID id)
 	{
 		return (UIBuyFrisbeeOverlayHelper)typeof(UIBuyFrisbeeHelper).GetField("_overlay", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Disc(id).GetComponent<UIBuyFrisbeeHelper>());
+	}
+
+	[Fact]
+	public void ADestroyedUpgradeOrDiscScreenTakesItsModelsAndOverlayAlong()
+	{
+		OpenCollection(2);
+		foreach (string name in new[] { "upgrades", "buyfrisbees" })
+		{
+			UIScreen screen = Screen<UIScreen>(name);
+			FieldInfo parent3D = screen.GetType().GetField("parent3D", BindingFlags.NonPublic | BindingFlags.Instance);
+			FieldInfo overlay = screen.GetType().GetField("overlayPanel", BindingFlags.NonPublic | BindingFlags.Instance);
+			Transform models = (Transform) parent3D.GetValue(screen);
+			GameObject overlayObject = ((UIPanel) overlay.GetValue(screen)).gameObject;
+			UnityEngine.Object.Destroy(screen.gameObject);
+			Assert.True(models == null && overlayObject == null, name);
+		}
 	}
 
 	[Fact]
