@@ -150,7 +150,7 @@ public class BackPackFrisbees : UIScreen
 				gridsOfItems3D[i, j].parent = parent3D;
 				// z = 1 places the model one unit in front of cameraUI3D. LateUpdate later reads
 				// this z as the depth when it projects the grid cell.
-				gridsOfItems3D[i, j].localPosition = new Vector3(0, 0, 1);
+				gridsOfItems3D[i, j].localPosition = new Vector3(0, 0, Globals.OBJECT3D_Z_MENU);
 				gridsOfItems3D[i, j].localScale *= SCALEFOR3DMODELS;
 
 				// Sets up the frisbees in overlay.
@@ -245,9 +245,9 @@ public class BackPackFrisbees : UIScreen
 		GameObject overlayPanelGO = new GameObject("Parent3D");
 		parent3D = overlayPanelGO.transform;
 		parent3D.parent = UIController.instance.cameraUI3D.transform;
-		// The 3D parent is put on layer 21, presumably the layer cameraUI3D renders. Children
+		// The 3D parent is put on the layer cameraUI3D renders. Children
 		// created later do not inherit this layer.
-		overlayPanelGO.layer = 21;
+		overlayPanelGO.layer = Layers.MENU;
 
 		GameObject go = NGUITools.AddChild(UIController.instance.overlayAnchor.gameObject);
 		go.name = "OverlayPanel";
@@ -320,9 +320,9 @@ public class BackPackFrisbees : UIScreen
 					// iPad have a different screen aspect ratio.
 					if (DeviceInfo.isIPad())
 					{
-						// The vertical offset is scaled to 5/6 on iPad, 0.13 * 0.8333 ≈ 0.108, to
+						// The vertical offset is scaled to 5/6 on iPad, 0.13 * 5/6 ≈ 0.108, to
 						// fit the different aspect ratio.
-						gridsOfItems3D[i, j].position = pointInWorldSpace + YOFFSET3DELEMENTS * Vector3.up * 0.8333333f;
+						gridsOfItems3D[i, j].position = pointInWorldSpace + YOFFSET3DELEMENTS * Vector3.up * Globals.MODELDOWNSCALEFORIPAD;
 					}
 					else
 					{
@@ -337,7 +337,7 @@ public class BackPackFrisbees : UIScreen
 				motionForFrisbees.amountPositionX = 0.01f;
 				// Frisbees get no continuous spin (speed 0). Their axis is each model's local up,
 				// taken after the tilt has been applied.
-				motionForFrisbees.ongoingSpinnSpeed = 0;
+				motionForFrisbees.ongoingSpinnSpeed = Globals.FRISBEEMENUROTATIONSPEED;
 				motionForFrisbees.ongoingSpinnAxis = motionForFrisbees.transform.up;
 			}
 		}

@@ -116,14 +116,14 @@ public class BackPackStatistics : UIScreen
 		{
 			// The units step up at 60, 3600 and 86400 seconds. For example, 5400 seconds shows as
 			// "1.5 h". Minutes are written as "m", the same suffix distances use for metres.
-			if (value < 60)
+			if (value < A_MINUTE)
 				s = string.Format("{0} s", value); 
-			else if (value < 3600)
-				s = string.Format("{0:F1} m", value / 60f);
-			else if (value < 86400)
-				s = string.Format("{0:F1} h", value / 3600f);
+			else if (value < AN_HOUR)
+				s = string.Format("{0:F1} m", value / A_MINUTE);
+			else if (value < A_DAY)
+				s = string.Format("{0:F1} h", value / AN_HOUR);
 			else
-				s = string.Format("{0:F1} d", value / 86400f);
+				s = string.Format("{0:F1} d", value / A_DAY);
 		}
 		
 		return s;

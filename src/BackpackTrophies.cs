@@ -147,7 +147,7 @@ public class BackPackTrophies : UIScreen
 				gridsOfItems3D[i, j].parent = parent3D;
 				// This z = 1 sets the depth that LateUpdate uses when it projects the cell into
 				// cameraUI3D.
-				gridsOfItems3D[i, j].localPosition = new Vector3(0, 0, 1);
+				gridsOfItems3D[i, j].localPosition = new Vector3(0, 0, Globals.OBJECT3D_Z_MENU);
 				gridsOfItems3D[i, j].localScale *= SCALEFOR3DMODELS;
 
 				// Initializes the overlay.
@@ -238,8 +238,8 @@ public class BackPackTrophies : UIScreen
 		GameObject overlayPanelGO = new GameObject("Parent3D");
 		parent3D = overlayPanelGO.transform;
 		parent3D.parent = UIController.instance.cameraUI3D.transform;
-		// Layer 21 is not passed on to the models parented under this object later.
-		overlayPanelGO.layer = 21;
+		// The layer is not passed on to the models parented under this object later.
+		overlayPanelGO.layer = Layers.MENU;
 
 		GameObject go = NGUITools.AddChild(UIController.instance.overlayAnchor.gameObject);
 		go.name = "OverlayPanel";
@@ -309,8 +309,8 @@ public class BackPackTrophies : UIScreen
 					{
 						// The lift is the model's scaled height offset plus 0.13. On iPad the
 						// whole lift is scaled to 5/6. For example, a scale of 0.5 and an offset
-						// of 0.2 give (0.1 + 0.13) * 0.8333 ≈ 0.19.
-						gridsOfItems3D[i, j].position = pointInWorldSpace + (gridsOfItems3D[i, j].localScale.y * TrophyData.GetTrophyYOffSet(TrophyData.GetCollectionRepresentative(j + (i * elementsInEachRow))) + YOFFSET3DELEMENTS) * Vector3.up * 0.8333333f;
+						// of 0.2 give (0.1 + 0.13) * 5/6 ≈ 0.19.
+						gridsOfItems3D[i, j].position = pointInWorldSpace + (gridsOfItems3D[i, j].localScale.y * TrophyData.GetTrophyYOffSet(TrophyData.GetCollectionRepresentative(j + (i * elementsInEachRow))) + YOFFSET3DELEMENTS) * Vector3.up * Globals.MODELDOWNSCALEFORIPAD;
 					}
 					else
 					{
@@ -324,7 +324,7 @@ public class BackPackTrophies : UIScreen
 			{
 				motionForBackpacks.amountPositionX = 0.01f;
 				// Trophies spin continuously about their own forward axis.
-				motionForBackpacks.ongoingSpinnSpeed = 0.16f;
+				motionForBackpacks.ongoingSpinnSpeed = Globals.TROPHYMENUROTATIONSPEED;
 				motionForBackpacks.ongoingSpinnAxis = motionForBackpacks.transform.forward;
 			}
 		}

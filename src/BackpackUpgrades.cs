@@ -61,8 +61,8 @@ public class BackpackUpgrades : UIScreen {
         // to the smaller cells.
         if (DeviceInfo.isIPad() == true)
         {
-            scaleFor3DModels *= 5f / 6f;
-            yOffset3DElements *= 5f / 6f;
+            scaleFor3DModels *= Globals.MODELDOWNSCALEFORIPAD;
+            yOffset3DElements *= Globals.MODELDOWNSCALEFORIPAD;
         }
 
         mainDragPanel = mainPanel.GetComponent<UIDraggablePanel>();
@@ -166,11 +166,11 @@ public class BackpackUpgrades : UIScreen {
                 gridsOfItems3D[row, w].localRotation = Quaternion.Euler(270f, 180f, 0f);
                 if (DeviceInfo.isIPad() == true)
                 {
-                    gridsOfItems3D[row, w].localScale *= 5f / 6f;
+                    gridsOfItems3D[row, w].localScale *= Globals.MODELDOWNSCALEFORIPAD;
                 }
                 // z of 1 puts the model in front of the UI3D camera; x and y are set later in
                 // LateUpdate once the grid has laid out.
-                gridsOfItems3D[row, w].localPosition = new Vector3(0, 0, 1);
+                gridsOfItems3D[row, w].localPosition = new Vector3(0, 0, Globals.OBJECT3D_Z_MENU);
 
                 GameObject overlayObj = NGUITools.AddChild(overlayGrid[row].gameObject, prefabItemOverlay);
                 UIUpgradeOverlayHelper uioh = overlayObj.GetComponent<UIUpgradeOverlayHelper>();

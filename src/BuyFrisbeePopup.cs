@@ -83,9 +83,9 @@ public class BuyFrisbeePopup : UIScreen
         parent3D.gameObject.active = true;
         frisbee = FrisbeeData.CreateFrisbeeForMenu(_frisbeeID);
         frisbee.transform.parent = parent3D;
-        // Takes the marker's world x and y as local coordinates under parent3D, with z 1 to keep
+        // Takes the marker's world x and y as local coordinates under parent3D, with the menu z to keep
         // it before the UI3D camera.
-        frisbee.transform.localPosition = new Vector3(frisbeePosition.position.x, frisbeePosition.position.y, 1);
+        frisbee.transform.localPosition = new Vector3(frisbeePosition.position.x, frisbeePosition.position.y, Globals.OBJECT3D_Z_MENU);
         frisbee.transform.localEulerAngles = Vector3.right * FrisbeeData.GetFrisbeeMenuTilt(_frisbeeID) + Vector3.up * 180;
         frisbee.transform.localScale*= SCALEFOR3DMODELS;
 		
@@ -101,7 +101,7 @@ public class BuyFrisbeePopup : UIScreen
 
         mfme.amountPositionX = 0.01f;
         mfme.ongoingSpinnAxis = mfme.transform.up;
-        mfme.ongoingSpinnSpeed = mfme.ongoingSpinnSpeed = 0;
+        mfme.ongoingSpinnSpeed = Globals.FRISBEEMENUROTATIONSPEED;
 
 		
     }

@@ -160,7 +160,7 @@ public class BuyFrisbeeScreen : UIScreen
                     childTransform.gameObject.layer = (int) Layer.UI3D;
                 }
 
-                gridsOfItems3D[row, w].localPosition = new Vector3(0, 0, 1);
+                gridsOfItems3D[row, w].localPosition = new Vector3(0, 0, Globals.OBJECT3D_Z_MENU);
 
                 GameObject overlayObj = NGUITools.AddChild(overlayGrid[row].gameObject, prefabItemOverlay);
                 frisbeesHelpers[index].GetComponent<UIBuyFrisbeeHelper>().Init(_collection, index, overlayObj.GetComponent<UIBuyFrisbeeOverlayHelper>());
@@ -338,7 +338,7 @@ public class BuyFrisbeeScreen : UIScreen
 
             elements.Add(mfme);
             mfme.ongoingSpinnAxis = mfme.transform.up;
-            mfme.ongoingSpinnSpeed = mfme.ongoingSpinnSpeed = 0;
+            mfme.ongoingSpinnSpeed = Globals.FRISBEEMENUROTATIONSPEED;
             mfme.amountPositionX = 0.01f;
             mfme.transform.localScale *= SCALEFOR3DMODELS;
 

@@ -51,7 +51,7 @@ public class CoinShopScreen : UIScreen {
 		yOffset3DElements = 0.45f;   // 0.45f seems about right
 		// 0.45 * 0.8333333 is about 0.375 on iPad; the same factor scales the models below.
 		if (DeviceInfo.isIPad())
-			yOffset3DElements *= 0.8333333f;
+			yOffset3DElements *= Globals.MODELDOWNSCALEFORIPAD;
 		
 		SetupGrid();
 
@@ -147,9 +147,9 @@ public class CoinShopScreen : UIScreen {
 			model3DInstance.transform.localScale = (Vector3.one * CoinShopScreen.MODEL3D_SCALE);
 			// Camera is slighly closer on iPad, so...
 			if (DeviceInfo.isIPad())
-				model3DInstance.transform.localScale *= 0.8333333f;
+				model3DInstance.transform.localScale *= Globals.MODELDOWNSCALEFORIPAD;
 			
-			model3DInstance.transform.localPosition = new Vector3(0, 0, 1.0f);
+			model3DInstance.transform.localPosition = new Vector3(0, 0, Globals.OBJECT3D_Z_MENU);
 			
 			// Create Overlay
 			GameObject overlayInstance = NGUITools.AddChild(overlayGrid.gameObject, prefabItemOverlay);
@@ -208,9 +208,9 @@ public class CoinShopScreen : UIScreen {
 		model3DInstance.transform.localScale = (Vector3.one * CoinShopScreen.MODEL3D_SCALE);
 		// Camera is slighly closer on iPad, so...
 		if (DeviceInfo.isIPad())
-			model3DInstance.transform.localScale *= 0.8333333f;
+			model3DInstance.transform.localScale *= Globals.MODELDOWNSCALEFORIPAD;
 
-		items3D[itemIndex].localPosition = new Vector3(0, 0, 1.0f);
+		items3D[itemIndex].localPosition = new Vector3(0, 0, Globals.OBJECT3D_Z_MENU);
 		
 		// Create Overlay
 		GameObject overlayInstance = NGUITools.AddChild(overlayGrid.gameObject, prefabItemOverlay);
@@ -268,9 +268,9 @@ public class CoinShopScreen : UIScreen {
 			model3DInstance.transform.localScale = Vector3.one;
 			// Camera is slighly closer on iPad, so...
 			if (DeviceInfo.isIPad())
-				model3DInstance.transform.localScale *= 0.8333333f;
+				model3DInstance.transform.localScale *= Globals.MODELDOWNSCALEFORIPAD;
 			
-			items3D[itemIndex].localPosition = new Vector3(0, 0, 1.0f);
+			items3D[itemIndex].localPosition = new Vector3(0, 0, Globals.OBJECT3D_Z_MENU);
 			
 			// Create Overlay
 			GameObject overlayInstance = NGUITools.AddChild(overlayGrid.gameObject, prefabItemOverlay);
@@ -416,8 +416,8 @@ public class CoinShopScreen : UIScreen {
 		parent3D = g.transform;
 		parent3D.parent = UIController.instance.cameraUI3D.transform;
 		
-		// The 3D parent is put on layer 21 for the 3D UI camera.
-		g.layer = 21;
+		// The 3D parent is put on the layer of the 3D UI camera.
+		g.layer = Layers.MENU;
 		
 		//
 		// THE DARK OVERLAY

@@ -69,8 +69,8 @@ public class FanActivator : LevelObject {
     private int nextGroupToActivate = 0;
     
     void OnTriggerEnter(Collider other) {
-        // Only objects on layer 8 advance the sequence.
-        if (other.gameObject.layer == 8) {
+        // Only objects on the frisbee layer advance the sequence.
+        if (other.gameObject.layer == Globals.LAYER_FRISBEE) {
             if (nextGroupToActivate < fanGroups.Length) {
                 SetFansRunning(nextGroupToActivate, true); // activates all fans in this group
                 nextGroupToActivate++;

@@ -632,29 +632,29 @@ public class Frisbee : MonoBehaviour
 					// Three parallel rays are cast: one from the centre and two offset by 0.2
 					// units to the left and right. A narrow obstacle beside the centre ray is
 					// still caught.
-					hitSomething = Physics.Raycast(new Ray(ray1Pos, finalAbsoluteVelocityDirection), out hitInfo, currentSpeedTimes1Dot01, 16776447);
+					hitSomething = Physics.Raycast(new Ray(ray1Pos, finalAbsoluteVelocityDirection), out hitInfo, currentSpeedTimes1Dot01, Globals.FRISBEE_CRASH_LAYERMASK);
 					if(! hitSomething) {
 						// try a right side one
 						Vector3 rightVec = transformCached.right * 0.2f; // probably not quite..
 						Vector3 ray2Pos = pos - rightVec;
-						hitSomething = Physics.Raycast(new Ray(ray2Pos, finalAbsoluteVelocityDirection), out hitInfo, currentSpeedTimes1Dot01, 16776447);
+						hitSomething = Physics.Raycast(new Ray(ray2Pos, finalAbsoluteVelocityDirection), out hitInfo, currentSpeedTimes1Dot01, Globals.FRISBEE_CRASH_LAYERMASK);
 						if(! hitSomething) {
 							// try a left size one
 							Vector3 ray3Pos = pos + rightVec;
-							hitSomething = Physics.Raycast(new Ray(ray3Pos, finalAbsoluteVelocityDirection), out hitInfo, currentSpeedTimes1Dot01, 16776447);
+							hitSomething = Physics.Raycast(new Ray(ray3Pos, finalAbsoluteVelocityDirection), out hitInfo, currentSpeedTimes1Dot01, Globals.FRISBEE_CRASH_LAYERMASK);
 						}
 					}
 				}
 				if(hitSomething) {
 					#region
 					int hitLayer = hitInfo.collider.gameObject.layer;
-					// Layer 10 is the world boundary. The disc keeps moving through it and spins
+					// At the world boundary the disc keeps moving through it and spins
 					// on in the crashed state.
-					if(hitLayer == 10) {
+					if(hitLayer == Globals.LAYER_WORLDBOUNDARY) {
 						transformCached.position = pos + velocity * Time.deltaTime;
 						EnterCrashedState(CrashType.WorldBoundary, -1, Vector3.zero);
 					}
-					else if(hitLayer == 11) {
+					else if(hitLayer == Globals.LAYER_WATERCRASH) {
 						// play crash effect
 						EffectManager.SpawnEffect("watersplash", hitInfo.point, Quaternion.identity, Vector3.one);
 						// cannot trust that hitinfo.distance is exact and the backdown might be too much
@@ -662,13 +662,13 @@ public class Frisbee : MonoBehaviour
 						// move back
 						transformCached.position = pos + finalAbsoluteVelocityDirection * effectiveHitDistance;
 						// crash!
-						EnterCrashedState(CrashType.Water, 2, Vector3.zero);
+						EnterCrashedState(CrashType.Water, Globals.HIT_MATERIAL_WATER, Vector3.zero);
 					}
-					else if(hitLayer == 15) {
+					else if(hitLayer == Globals.LAYER_LAVACRASH) {
 						// play crash effect
 						EffectManager.SpawnEffect("lavacrash", hitInfo.point, Quaternion.identity, Vector3.one);
 						// crash!
-						EnterCrashedState(CrashType.Lava, 6, Vector3.zero);
+						EnterCrashedState(CrashType.Lava, Globals.HIT_MATERIAL_LAVA, Vector3.zero);
 					}
 					else {
 						// check stats counter
@@ -824,7 +824,7 @@ public class Frisbee : MonoBehaviour
 			    if (movementSqrMagnitude > dontGoThroughThingsSqrMinimumExtent) {
 			        float movementMagnitude = Mathf.Sqrt(movementSqrMagnitude);
 			        RaycastHit hitInfo;
-			        if (Physics.Raycast(dontGoThroughThingsPreviousPosition, movementThisStep, out hitInfo, movementMagnitude, 16741631)) {
+			        if (Physics.Raycast(dontGoThroughThingsPreviousPosition, movementThisStep, out hitInfo, movementMagnitude, Globals.FRISBEE_COLLIDE_LAYERMASK)) {
 						Debug.Log ("Don't go through thing!");
 						// The disc is placed back along the movement direction, the collider's
 						// half-extent minus a skin width away from the hit point, so it rests
@@ -1407,7 +1407,7 @@ Debug.Log("TILT:targetSteering" + targetSteering.ToString());
 			shadowMaterial = shadow.renderer.material;
 			// A fixed queue in the transparent range sets when the shadow draws relative to other
 			// transparent objects.
-			shadowMaterial.renderQueue = 2098; // 2001 + 97   
+			shadowMaterial.renderQueue = Globals.RENDER_QUEUE_FRISBEE_SHADOW;
 			shadowMaterialBaseColor = shadowMaterial.GetColor(SHADOW_MATERIAL_COLORNAME);
 			shadow.gameObject.active = false;
 			shadowVisible = false;
@@ -1439,7 +1439,7 @@ Debug.Log("TILT:targetSteering" + targetSteering.ToString());
 	{
 		if(shadow != null) {
 			RaycastHit hitInfo;
-			if(Physics.Raycast(transformCached.position, shadowCastDir, out hitInfo, SHADOW_MAX_SURFACE_DISTANCE, 65536)) {
+			if(Physics.Raycast(transformCached.position, shadowCastDir, out hitInfo, SHADOW_MAX_SURFACE_DISTANCE, Globals.FRISBEE_SHADOW_RECIEVERS_MASK)) {
 				if(!shadowVisible) {
 					shadow.gameObject.active = true;
 					shadowVisible = true;

@@ -125,7 +125,7 @@ public class FrisbeeCam : MonoBehaviour {
         lockedFlightFactor = 0;
         runningMainMenuFlight = false;
         runningLevelCompleteFlight = false;
-        UIController.instance.screenFader.FadeToClear(0.5f, true);
+        UIController.instance.screenFader.FadeToClear(Globals.DEFAULT_FADE_DURATION, true);
         // Snaps position and rotation so the first frame shows no smoothing from wherever the
         // camera was.
         UpdatePosAndRot(true);
@@ -371,7 +371,7 @@ public class FrisbeeCam : MonoBehaviour {
         // If the camera already sits exactly on the target, distance is zero and this division
         // yields non-finite components.
         Vector3 directionToTarget = vectorToTarget / distance;
-        if (Physics.Raycast(transformCached.position, directionToTarget, out raycast, distance, 16776447)) {
+        if (Physics.Raycast(transformCached.position, directionToTarget, out raycast, distance, Globals.FRISBEE_CRASH_LAYERMASK)) {
             // An obstacle between camera and target shortens the move to 90% of the hit distance,
             // keeping the camera clear of the surface.
             crashCameraTargetPos = transformCached.position + directionToTarget * (raycast.distance * 0.9f);

@@ -317,8 +317,8 @@ public static class FrisbeeData
     {
         GameObject visualOnlyParent;
         Transform modelParent, modelTrans;
-        // Layer 21 keeps menu copies on a different layer from playable discs, which use 8.
-        var visualOnlyFrisbee = CreateBaseFrisbee(frisbeeId, 21, out visualOnlyParent, out modelParent, out modelTrans);
+        // Menu copies are kept on a different layer from playable discs.
+        var visualOnlyFrisbee = CreateBaseFrisbee(frisbeeId, Layers.MENU, out visualOnlyParent, out modelParent, out modelTrans);
 
         // Menu copies are for display only, so their trail effects are removed. Object.Destroy
         // takes effect at the end of the frame, so the components still exist when this method
@@ -329,8 +329,8 @@ public static class FrisbeeData
         }
         if (DeviceInfo.isIPad())
         {
-            // 0.8333333 is 5/6, so a root scale of 1 becomes about 0.833 on iPad.
-            visualOnlyFrisbee.transform.localScale *= 0.8333333f;
+            // A root scale of 1 becomes 5/6, about 0.833, on iPad.
+            visualOnlyFrisbee.transform.localScale *= Globals.MODELDOWNSCALEFORIPAD;
         }
         return visualOnlyFrisbee;
     }
@@ -339,8 +339,8 @@ public static class FrisbeeData
     {
         GameObject frisbeeObject;
         Transform modelParent, modelTrans;
-        // The playable disc uses layer 8, unlike the menu copy on 21.
-        var frisbee = CreateBaseFrisbee(frisbeeId, 8, out frisbeeObject, out modelParent, out modelTrans);
+        // The playable disc uses the frisbee layer, unlike the menu copy.
+        var frisbee = CreateBaseFrisbee(frisbeeId, Globals.LAYER_FRISBEE, out frisbeeObject, out modelParent, out modelTrans);
         var frisbeeColliderMesh = Resources.Load(COLLIDERMESH_PATH, typeof(Mesh)) as Mesh;
 
         if (frisbeeColliderMesh == null)
@@ -423,9 +423,9 @@ public static class FrisbeeData
             var material = renderer.material;
             if (material != null)
             {
-                // 2100 is just after Unity's Geometry queue (2000), so the disc draws after
-                // ordinary opaque objects.
-                material.renderQueue = 2100;
+                // Just after Unity's Geometry queue (2000), so the disc draws after ordinary
+                // opaque objects.
+                material.renderQueue = Globals.RENDER_QUEUE_FRISBEE;
             }
             else
             {

@@ -192,7 +192,7 @@ public class GameController : IGameEventSource
 	private System.Collections.IEnumerator FadeMenuAndRestartLevelCoroutine()
 	{
 		// Fade to black
-		UIController.instance.screenFader.FadeToColor(Globals.DEFAULT_FADE_COLOR, 0.5f, true);
+		UIController.instance.screenFader.FadeToColor(Globals.DEFAULT_FADE_COLOR, Globals.DEFAULT_FADE_DURATION, true);
 		
 		// Wait for fading to complete
 		while(UIController.instance.screenFader.isFading)
@@ -204,7 +204,7 @@ public class GameController : IGameEventSource
 		UIController.instance.PopAll();
 
 		// Fade from black
-		UIController.instance.screenFader.FadeToClear(0.5f, true);
+		UIController.instance.screenFader.FadeToClear(Globals.DEFAULT_FADE_DURATION, true);
 
 		// Play world intro or restart game
 		PlayWorldIntroOrRestartLevel();
@@ -213,7 +213,7 @@ public class GameController : IGameEventSource
 	private System.Collections.IEnumerator FadeGameAndShowMenuCoroutine(GotoMainMenuScreen targetScreen)
 	{
 		// Fade to black
-		UIController.instance.screenFader.FadeToColor(Globals.DEFAULT_FADE_COLOR, 0.5f, true);
+		UIController.instance.screenFader.FadeToColor(Globals.DEFAULT_FADE_COLOR, Globals.DEFAULT_FADE_DURATION, true);
 		
 		// Wait for fading to complete
 		while(UIController.instance.screenFader.isFading)
@@ -225,7 +225,7 @@ public class GameController : IGameEventSource
 		UIController.instance.PopAll();
 		
 		// Fade from black
-		UIController.instance.screenFader.FadeToClear(0.5f, true);
+		UIController.instance.screenFader.FadeToClear(Globals.DEFAULT_FADE_DURATION, true);
 		
 		// Show main menu
 		ShowMainMenu(targetScreen);
@@ -316,7 +316,7 @@ public class GameController : IGameEventSource
 			MissionControl missionControl = PlayerData.instance.missions;
 			// Three mission slots. Any slot that is empty or already complete gets a new mission
 			// before play starts.
-			for (int i = 0; i < 3; i++)
+			for (int i = 0; i < MissionControl.SLOT_COUNT; i++)
 			{
 				//Make sure to spawn missions if save data is empty or completed
 				if (missionControl[i] == null || missionControl[i].complete)
@@ -691,8 +691,8 @@ public class GameController : IGameEventSource
 			PlayerData.instance.Save();
 			
 			//Flurry
-			Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter(string.Format("GameOver(World{0:D2},Level{1:D2})", PlayerData.instance.currentWorldIndex, PlayerData.instance.currentLevelIndex), "Result", levelResult <= LevelStatus.Unlocked ? "Crashed" : levelResult.ToString());
-			Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter("GameOver Controlscheme", "Controlscheme", optionControlScheme.ToString());
+			Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter(string.Format(Globals.FLURRY_GAME_OVER_EVENT, PlayerData.instance.currentWorldIndex, PlayerData.instance.currentLevelIndex), Globals.FLURRY_GAME_OVER_ARG, levelResult <= LevelStatus.Unlocked ? "Crashed" : levelResult.ToString());
+			Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter(Globals.FLURRY_GAME_OVER_CONTROLSCHEME_USED_EVENT, Globals.FLURRY_GAME_OVER_CONTROLSCHEME_USED_ARG, optionControlScheme.ToString());
 
 			// Show level end screen
 			string headerText;

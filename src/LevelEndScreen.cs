@@ -733,7 +733,7 @@ public class LevelEndScreen : UIScreen
         overlay.missionsParent.gameObject.SetActiveRecursively(true);
         
         // This loop assumes exactly three mission slots and three mission items.
-        for(int slot = 0; slot < 3; slot++)
+        for(int slot = 0; slot < MissionControl.SLOT_COUNT; slot++)
         {
             Mission m = PlayerData.instance.missions[slot];
             overlay.missionItems[slot].SetToMission(m);
@@ -763,7 +763,7 @@ public class LevelEndScreen : UIScreen
             }
             
             // Animate mission checkmarks and replace if among the completed ones
-            for(int slot = 0; slot < 3; slot++)
+            for(int slot = 0; slot < MissionControl.SLOT_COUNT; slot++)
             {
                 Mission m = PlayerData.instance.missions[slot];
                 // Each completed slot is handled in turn and waits for its own animation. The
@@ -953,7 +953,7 @@ public class LevelEndScreen : UIScreen
     GameObject CreateWorldObject(int world)
     {
         string worldModelName = GameData.GetWorldMenuModelName(world);
-        Object modelResource = Resources.Load("gui3d/worlds/" + worldModelName);
+        Object modelResource = Resources.Load(GameData.WORLD_MENU_MODEL_DIR + worldModelName);
         GameObject worldGO = Instantiate(modelResource) as GameObject;
         Transform worldTrans = worldGO.transform;
         // The loaded model is moved to the menu GUI layer so that the UI 3D camera renders it.

@@ -61,9 +61,9 @@ public class LevelSelectionScreen : UIScreen
 		
 		frisbee.transform.parent = parent3D;
 		
-		// Only X and Y are taken from the marker's world position; Z is fixed at 1 in the holder's
+		// Only X and Y are taken from the marker's world position; Z is fixed at the menu z in the holder's
 		// local space so the model sits in front of the 3D camera.
-		frisbee.transform.localPosition = new Vector3(frisbeePosition.position.x, frisbeePosition.position.y, 1.0f);
+		frisbee.transform.localPosition = new Vector3(frisbeePosition.position.x, frisbeePosition.position.y, Globals.OBJECT3D_Z_MENU);
 		// The tilt comes from the frisbee data and the extra 180 degrees around Y turns the model
 		// to face the camera.
 		frisbee.transform.localEulerAngles = (Vector3.right * FrisbeeData.GetFrisbeeMenuTilt(PlayerData.instance.currentFrisbeeId)) + (Vector3.up * 180);
@@ -83,7 +83,7 @@ public class LevelSelectionScreen : UIScreen
 		moScript.ongoingSpinnAxis = moScript.transform.up;
 		// Spin speed is zeroed so the model only drifts sideways by the small X amount and does
 		// not rotate.
-		moScript.ongoingSpinnSpeed = moScript.ongoingSpinnSpeed = 0;
+		moScript.ongoingSpinnSpeed = Globals.FRISBEEMENUROTATIONSPEED;
 
 	}
 

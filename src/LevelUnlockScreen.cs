@@ -109,10 +109,10 @@ public class LevelUnlockScreen : UIScreen
 			{
 				// The event is named after the level being left, formatted with two digits, so
 				// world 3 level 7 logs "GameOver(World03,Level07)".
-				Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter(string.Format("GameOver(World{0:D2},Level{1:D2})", 
+				Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter(string.Format(Globals.FLURRY_GAME_OVER_EVENT, 
 					PlayerData.instance.currentWorldIndex,
 					PlayerData.instance.currentLevelIndex), 
-					"Result", 
+					Globals.FLURRY_GAME_OVER_ARG, 
 					"PauseSkipNext");
 				GameController.instance.GotoNextLevelInWorld();
 			}

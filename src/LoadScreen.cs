@@ -63,8 +63,7 @@ public class LoadScreen : UIScreen
 		trans.localPosition = WORLDMODEL_POSITION + GameData.GetWorldYOffset(PlayerData.instance.currentWorldIndex) * Vector3.up;
 		if(DeviceInfo.isIPad())
 		{
-			// 0.8333333 is 5/6 of the normal scale.
-			trans.localScale = WORLDMODEL_SCALE * 0.8333333f;// iPad needs to reduce this scale.
+			trans.localScale = WORLDMODEL_SCALE * Globals.MODELDOWNSCALEFORIPAD;// iPad needs to reduce this scale.
 		}
 		else
 		{

@@ -146,10 +146,10 @@ public class PauseMenuScreen : UIScreen
 			{
 				GameController.instance.GotoNextLevelInWorld();
 
-				Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter(string.Format("GameOver(World{0:D2},Level{1:D2})", 
+				Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter(string.Format(Globals.FLURRY_GAME_OVER_EVENT, 
 					playerData.currentWorldIndex,
 					playerData.currentLevelIndex), 
-					"Result", 
+					Globals.FLURRY_GAME_OVER_ARG, 
 					"PauseNext");
 			}
 			else if(GameData.GetWorldType(PlayerData.instance.currentWorldIndex) == GameData.WorldType.Normal)
@@ -162,10 +162,10 @@ public class PauseMenuScreen : UIScreen
 			{
 				// With a locked next level outside challenge worlds there is no skip, so the
 				// button quits to world selection.
-				Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter(string.Format("GameOver(World{0:D2},Level{1:D2})", 
+				Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter(string.Format(Globals.FLURRY_GAME_OVER_EVENT, 
 					playerData.currentWorldIndex,
 					playerData.currentLevelIndex), 
-					"Result", 
+					Globals.FLURRY_GAME_OVER_ARG, 
 					"PauseQuit");
 
 				GameController.instance.GotoMainMenu(GameController.GotoMainMenuScreen.WorldSelect);
@@ -174,10 +174,10 @@ public class PauseMenuScreen : UIScreen
 		}
 		else
 		{
-			Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter(string.Format("GameOver(World{0:D2},Level{1:D2})", 
+			Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter(string.Format(Globals.FLURRY_GAME_OVER_EVENT, 
 				playerData.currentWorldIndex,
 				playerData.currentLevelIndex), 
-				"Result", 
+				Globals.FLURRY_GAME_OVER_ARG, 
 				"PauseQuit");
 
 			GameController.instance.GotoMainMenu(GameController.GotoMainMenuScreen.WorldSelect);
@@ -188,10 +188,10 @@ public class PauseMenuScreen : UIScreen
 	{
 		PlayerData playerData = PlayerData.instance;
 					
-		Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter(string.Format("GameOver(World{0:D2},Level{1:D2})", 
+		Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter(string.Format(Globals.FLURRY_GAME_OVER_EVENT, 
 			playerData.currentWorldIndex,
 			playerData.currentLevelIndex), 
-			"Result", 
+			Globals.FLURRY_GAME_OVER_ARG, 
 			"PauseQuit");
 
 		GameController.instance.GotoMainMenu(GameController.GotoMainMenuScreen.LevelSelect);
@@ -201,10 +201,10 @@ public class PauseMenuScreen : UIScreen
 	{
 		PlayerData playerData = PlayerData.instance;
 					
-		Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter(string.Format("GameOver(World{0:D2},Level{1:D2})", 
+		Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter(string.Format(Globals.FLURRY_GAME_OVER_EVENT, 
 			playerData.currentWorldIndex,
 			playerData.currentLevelIndex), 
-			"Result", 
+			Globals.FLURRY_GAME_OVER_ARG, 
 			"PauseQuit");
 		
 		GameController.instance.GotoMainMenu(GameController.GotoMainMenuScreen.Upgrades);
@@ -214,10 +214,10 @@ public class PauseMenuScreen : UIScreen
 	{
 		PlayerData playerData = PlayerData.instance;
 		
-		Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter(string.Format("GameOver(World{0:D2},Level{1:D2})", 
+		Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter(string.Format(Globals.FLURRY_GAME_OVER_EVENT, 
 			playerData.currentWorldIndex,
 			playerData.currentLevelIndex), 
-			"Result", 
+			Globals.FLURRY_GAME_OVER_ARG, 
 			"PauseRestarted");
 
 		GameController.instance.RestartLevel(false, false);

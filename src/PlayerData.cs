@@ -284,7 +284,7 @@ public class PlayerData
 
     public int GetCoinAmountForXP(int unboostedXp)
     {
-        return unboostedXp * 5;
+        return unboostedXp * GameData.COINS_PER_XP_WHEN_MAX_RANK;
     }
 
 	public int ApplyBoostToXP(int unboostedXp)
@@ -360,9 +360,9 @@ public class PlayerData
         get
         {
             Debug.Log("PlayerData.instance.shouldShowAds. InAppPurchasesValidated count:" + stats[Stat.InAppPurchasesValidated]);
-            // Ads show only when no purchase is recorded, validated or not, and at least 3 levels
+            // Ads show only when no purchase is recorded, validated or not, and enough levels
             // are completed.
-            return (stats[Stat.InAppPurchases] <= 0 && stats[Stat.InAppPurchasesValidated] <= 0 && levelStatus.CountLevelsCompleted() >= 3);
+            return (stats[Stat.InAppPurchases] <= 0 && stats[Stat.InAppPurchasesValidated] <= 0 && levelStatus.CountLevelsCompleted() >= Globals.LEVELS_TO_COMPLETE_BEFORE_ACTIVATING_ADS);
         }
     }
 

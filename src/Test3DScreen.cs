@@ -69,7 +69,7 @@ public class Test3DScreen : UIScreen
 			item3D.layer = Layers.MENU;
 			items3D[i] = item3D.transform;
 			items3D[i].parent = parent3D;
-			items3D[i].localPosition = new Vector3(0, 0, 1);
+			items3D[i].localPosition = new Vector3(0, 0, Globals.OBJECT3D_Z_MENU);
 			items3D[i].localEulerAngles = new Vector3(220, 0, 0);
 			items3D[i].localScale = new Vector3(1.5f, 1.5f, 1.5f);
 

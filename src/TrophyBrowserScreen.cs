@@ -209,12 +209,12 @@ public class TrophyBrowserScreen : UIScreen
 				Transform[] allChildTransforms = browserTrophies[trophyIndex].GetComponentsInChildren<Transform>();
 				foreach(Transform trans in allChildTransforms)
 				{
-					// Layer 21 is the layer the 3D UI camera shows. Every child is set to it, so
+					// Layers.MENU is the layer the 3D UI camera shows. Every child is set to it, so
 					// the whole model renders in that camera.
-					trans.gameObject.layer = 21;
+					trans.gameObject.layer = Layers.MENU;
 				}
 
-				gridsOfItems3D[component, columns].localPosition = new Vector3(0f, 0f, 1f); //set closer to the camera than the other 3D elements
+				gridsOfItems3D[component, columns].localPosition = new Vector3(0f, 0f, Globals.OBJECT3D_Z_MENU); //set closer to the camera than the other 3D elements
 				
 				MotionForMenuElements newMotion = gridsOfItems3D[component,columns].GetComponent<MotionForMenuElements>();
 				if(newMotion == null)
@@ -374,7 +374,7 @@ public class TrophyBrowserScreen : UIScreen
 			
 			
 			motion.ongoingSpinnAxis = motion.transform.forward;
-			motion.ongoingSpinnSpeed = 0.16f;
+			motion.ongoingSpinnSpeed = Globals.TROPHYMENUROTATIONSPEED;
 			motion.amountPositionX = 0.01f;
 			
 			motion.transform.localScale *= SCALEFOR3DMODELS;
@@ -420,7 +420,7 @@ public class TrophyBrowserScreen : UIScreen
 		parent3D.parent = UIController.instance.cameraUI3D.transform;
 
 		//Set specific layer for all 3d objects shown in shop. That means that they will only be rendered in this camera!
-		parent.layer = 21;
+		parent.layer = Layers.MENU;
 		
 		
 		//Create overlayPanel in UIController's overlayAnchor

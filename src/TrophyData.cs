@@ -531,7 +531,7 @@ public static class TrophyData
 	}
 	
 	/// <summary>
-	/// Builds a trophy for the trophy menu. It is moved to layer 21, which is the same layer
+	/// Builds a trophy for the trophy menu. It is moved to Layers.MENU, which is the same layer
 	/// CreateUpgradeForMenu uses for menu models.
 	/// </summary>
 	public static GameObject CreateUITrophy(TrophyID trophyId)
@@ -545,11 +545,11 @@ public static class TrophyData
 		}
 			
 		GameObject gameObject = (GameObject) GameObject.Instantiate(prefab);
-		gameObject.transform.SetLayerRecursively(21);
+		gameObject.transform.SetLayerRecursively(Layers.MENU);
 		
 		// ipad needs a smaller trophy in the trophymenu
 		if(DeviceInfo.isIPad())
-            gameObject.transform.localScale *= 5f / 6f;
+            gameObject.transform.localScale *= Globals.MODELDOWNSCALEFORIPAD;
 
 		return gameObject;
 	}

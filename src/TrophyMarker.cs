@@ -136,9 +136,9 @@ public class TrophyMarker : MonoBehaviour
 	
 	void OnTriggerEnter(Collider other)
 	{
-		// Only a collider on layer 8 counts, and only while the trophy is locked. After the first
+		// Only a collider on the frisbee layer counts, and only while the trophy is locked. After the first
 		// hit the state is TrophyBeingPickedUp, so later triggers are ignored.
-		if (other.gameObject.layer == 8
+		if (other.gameObject.layer == Globals.LAYER_FRISBEE
 			&& state == State.TrophyLocked)
 		{
 			Frisbee frisbee = SceneController.instance.GetFrisbee();

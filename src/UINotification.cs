@@ -84,7 +84,7 @@ public class UINotification : MonoBehaviour
 		float deltaTime = 0f;
 		
 		// The factor moves 2.5 per second, so each slide takes about 0.4 s.
-		float showhideSpeed = NOTIFICATION_DISPLAY_DURATION;
+		float showhideSpeed = 1f / NOTIFICATION_SHOWHIDE_DURATION;
 		
 		// animate to shown
 		float showFactor = 0f;

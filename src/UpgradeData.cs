@@ -163,8 +163,8 @@ public static class UpgradeData
 		}
 			
 		GameObject gameObject = (GameObject) GameObject.Instantiate(prefab);
-		// Layer 21, the same layer as the menu trophies.
-		gameObject.transform.SetLayerRecursively(21);
+		// The same layer as the menu trophies.
+		gameObject.transform.SetLayerRecursively(Layers.MENU);
 		
 		return gameObject;
 	}

@@ -68,8 +68,8 @@ public class WorldSelectionScreen : UIScreen
 		scaleFor3DModels = Vector3.one*1.125f;
 		if(DeviceInfo.isIPad())
 		{
-			// 1.125 * 0.8333333 comes to about 0.9375 on iPad.
-			scaleFor3DModels *= 0.8333333f; //Upscaled in V1.2
+			// 1.125 * 5/6 comes to about 0.9375 on iPad.
+			scaleFor3DModels *= Globals.MODELDOWNSCALEFORIPAD; //Upscaled in V1.2
 		}
 		
 		mainDragPanel = mainPanel.GetComponent<UIDraggablePanel>();
@@ -126,15 +126,15 @@ public class WorldSelectionScreen : UIScreen
 				gridsOfItems[component,columns] = gameObject.transform;
 				gameObject.name = "" + columns + Strings.Get(GameData.GetWorldName(columns)) + "";
 				
-				GameObject pickupPrefab = Resources.Load("gui3d/worlds/" + GameData.GetWorldMenuModelName(columns)) as GameObject;
+				GameObject pickupPrefab = Resources.Load(GameData.WORLD_MENU_MODEL_DIR + GameData.GetWorldMenuModelName(columns)) as GameObject;
 				GameObject gameObject3D = GameObject.Instantiate(pickupPrefab) as GameObject;
 				
-				gameObject3D.layer = 21;
+				gameObject3D.layer = Layers.MENU;
 
 				gameObject3D.transform.localEulerAngles = Vector3.zero;
 				gridsOfItems3D[component,columns] = gameObject3D.transform;
 				gridsOfItems3D[component,columns].parent = parent3D;
-				gridsOfItems3D[component,columns].localPosition = new Vector3(0f, 0f, 1f); //set closer to the camera than the other 3D elements
+				gridsOfItems3D[component,columns].localPosition = new Vector3(0f, 0f, Globals.OBJECT3D_Z_MENU); //set closer to the camera than the other 3D elements
 				gridsOfItems3D[component,columns].localScale = scaleFor3DModels;
 
 				
@@ -188,7 +188,7 @@ public class WorldSelectionScreen : UIScreen
 		parent3D.parent = UIController.instance.cameraUI3D.transform;
 
 		//Set specific layer for all 3d objects shown in shop. That means that they will only be rendered in this camera!
-		parent.layer = 21;
+		parent.layer = Layers.MENU;
 		
 		
 		//Create overlayPanel in UIController's overlayAnchor
@@ -270,7 +270,7 @@ public class WorldSelectionScreen : UIScreen
 					if(DeviceInfo.isIPad())
 					{
 						// The Y lift is scaled by the same iPad factor as the models.
-						gridsOfItems3D[component,columns].position = worldPos + (GameData.GetWorldYOffset(indexCount) + yOffset3DElements)*Vector3.up*(0.8333333f) ; // upscaled for v1.2
+						gridsOfItems3D[component,columns].position = worldPos + (GameData.GetWorldYOffset(indexCount) + yOffset3DElements)*Vector3.up*Globals.MODELDOWNSCALEFORIPAD ; // upscaled for v1.2
 					}
 					else
 					{
