@@ -346,7 +346,7 @@ public class BuyFrisbeeScreen : UIScreen
             // LateUpdate assigns them itself.
             if (overWritesForY.Count == grids.Length)
             {
-                mfme.overWriteY = overWritesForY[(int)(i / elementsInEachRow)];
+                mfme.overWriteY = overWritesForY[i / elementsInEachRow];
             }
         }
 

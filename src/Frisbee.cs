@@ -232,13 +232,7 @@ public class Frisbee : MonoBehaviour
 					// which is added as a timed FrisbeeForce.
 					velocity = transformCached.forward * FLICK_SPEED;
 					forces.Add(new FrisbeeForce(level.GetFlickForce(), level.GetFlickForceDuration()));
-					Statistics _stats = PlayerData.instance.stats;
-					{
-						int _type = (int) Stat.TOTAL_FLICKS;
-						Stat _enum = (Stat) _type;
-						int _value = _stats[_enum];
-						_stats[(Stat) _type] = _value + 1;
-					}
+					PlayerData.instance.stats[Stat.TOTAL_FLICKS] += 1;
 					IngameGUIScreen screen = UIController.instance.GetTopScreen() as IngameGUIScreen;
 					if(screen != null) {
 						screen.HideAllLabels();
@@ -274,9 +268,7 @@ public class Frisbee : MonoBehaviour
 			else {
 				transformCached.position = pos;
 				transformCached.rotation = Quaternion.LookRotation(victoryPath.GetForward(victoryPathT), victoryPath.GetUp(victoryPathT));
-				// Both Min arguments are the same constant, so the victory spin is always
-				// MODEL_ROTATION_Y_VICTORY degrees per second.
-				modelRotY += Time.deltaTime * Mathf.Min(MODEL_ROTATION_Y_VICTORY, MODEL_ROTATION_Y_VICTORY);
+				modelRotY += Time.deltaTime * MODEL_ROTATION_Y_VICTORY;
 				ApplyModelRotationWithZ(0f);
 				UpdateTrails();
 				ShowAndUpdateShadow();
@@ -702,13 +694,7 @@ public class Frisbee : MonoBehaviour
 						// example, 2.7 adds 2 and leaves 0.7.
 						int award = Mathf.FloorToInt(flightDistanceSpeedzoneNotCountedInStats);
 						if(award > 0) {
-							Statistics _stats = PlayerData.instance.stats;
-							{
-								int _type = (int) Stat.TOTAL_FRISBEE_FLIGHT_DISTANCE_SPEEDZONES;
-								Stat _enum = (Stat) _type;
-								int _value = _stats[_enum];
-								_stats[(Stat) _type] = _value + award;
-							}
+							PlayerData.instance.stats[Stat.TOTAL_FRISBEE_FLIGHT_DISTANCE_SPEEDZONES] += award;
 							flightDistanceSpeedzoneNotCountedInStats -= award;
 						}
 					}
@@ -719,24 +705,12 @@ public class Frisbee : MonoBehaviour
 					flightDurationNotCountedInStats += Time.deltaTime;
 					int award2 = Mathf.FloorToInt(flightDistanceNotCountedInStats);
 					if(award2 > 0) {
-						Statistics _stats = PlayerData.instance.stats;
-						{
-							int _type = (int) Stat.TOTAL_FRISBEE_FLIGHT_DISTANCE;
-							Stat _enum = (Stat) _type;
-							int _value = _stats[_enum];
-							_stats[(Stat) _type] = _value + award2;
-						}
+						PlayerData.instance.stats[Stat.TOTAL_FRISBEE_FLIGHT_DISTANCE] += award2;
 						flightDistanceNotCountedInStats -= award2;
 					}
 					int award3 = Mathf.FloorToInt(flightDurationNotCountedInStats);
 					if(award3 > 0) {
-						Statistics _stats = PlayerData.instance.stats;
-						{
-							int _type = (int) Stat.TOTAL_FRISBEE_FLIGHT_TIME;
-							Stat _enum = (Stat) _type;
-							int _value = _stats[_enum];
-							_stats[(Stat) _type] = _value + award3;
-						}
+						PlayerData.instance.stats[Stat.TOTAL_FRISBEE_FLIGHT_TIME] += award3;
 						flightDurationNotCountedInStats -= award3;
 					}
 				}
@@ -943,8 +917,7 @@ Debug.Log("Frisbee: OnTriggerExit " + other.name, other);
 
 	private static AudioClip LoadAudioClip(string path)
 	{
-		AudioClip c = Resources.Load(path, typeof(AudioClip)) as AudioClip;
-		return c;
+		return Resources.Load(path, typeof(AudioClip)) as AudioClip;
 	}
 	
 	public void Init(Level level)
@@ -1140,24 +1113,12 @@ Debug.Log("Frisbee: OnTriggerExit " + other.name, other);
 				// detach at end points on locked paths with bit of movement marigin
 				if(lockedFlightCanDetachAtStart && attachedPathT < 0.00001f) {
 					// awards
-					Statistics _stats = PlayerData.instance.stats;
-					{
-						int _type = (int) Stat.TOTAL_LOCKED_PATHS;
-						Stat _enum = (Stat) _type;
-						int _value = _stats[_enum];
-						_stats[(Stat) _type] = _value + 1;
-					}
+					PlayerData.instance.stats[Stat.TOTAL_LOCKED_PATHS] += 1;
 					Detach();
 				}
 				else if(lockedFlightCanDetachAtEnd && attachedPathT > level.GetPathMaxT(attachedPathIndex) - 0.00001f) {
 					// awards
-					Statistics _stats = PlayerData.instance.stats;
-					{
-						int _type = (int) Stat.TOTAL_LOCKED_PATHS;
-						Stat _enum = (Stat) _type;
-						int _value = _stats[_enum];
-						_stats[(Stat) _type] = _value + 1;
-					}
+					PlayerData.instance.stats[Stat.TOTAL_LOCKED_PATHS] += 1;
 					Detach();
 				}
 			}

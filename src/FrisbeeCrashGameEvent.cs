@@ -10,7 +10,7 @@ public class FrisbeeCrashGameEvent : MonoBehaviour {
     
 	public void TriggerEvent() {
         if (Enum.IsDefined(typeof(GameEventId), gameEvent)) {
-            GameEventId gev = (GameEventId)(int)Enum.Parse(typeof(GameEventId), gameEvent, true);
+            GameEventId gev = (GameEventId)Enum.Parse(typeof(GameEventId), gameEvent, true);
             GameController.instance.TriggerGameEvent(gev);
         }
 	}

@@ -11,7 +11,7 @@ public class FrisbeeCrashStatCounter : MonoBehaviour {
 	public void CountUpStats() {
         foreach (string s in statNames) {
             if (Enum.IsDefined(typeof(Stat), s)) {
-                Stat stat = (Stat)(int)Enum.Parse(typeof(Stat), s, true);
+                Stat stat = (Stat)Enum.Parse(typeof(Stat), s, true);
                 PlayerData.instance.stats[stat]++;
             }
         }

@@ -120,11 +120,10 @@ public class LevelEndScreen : UIScreen
         footerLabelBaseLocalPos = this.overlay.footerLabel.transform.localPosition;
         missionItemBasePosX = this.overlay.missionItems[0].transform.localPosition.x;
         
-        AnimationState firstState;
         // The clip states are cached once, so the skip code can change their speed every time the
         // medal plays.
-        firstState = threeD.glowBehind.animation[threeD.glowBehind.animation.clip.name]; glowBehindAniState = firstState;
-        firstState = threeD.glowInfront.animation[threeD.glowInfront.animation.clip.name]; glowInFrontAniState = firstState;
+        glowBehindAniState = threeD.glowBehind.animation[threeD.glowBehind.animation.clip.name];
+        glowInFrontAniState = threeD.glowInfront.animation[threeD.glowInfront.animation.clip.name];
     }
 
     public override void Show()
@@ -934,8 +933,7 @@ public class LevelEndScreen : UIScreen
         Transform frisbeeTrans = frisbeeGO.transform;
         frisbeeTrans.parent = threeD.transform;
         frisbeeTrans.localPosition = Vector3.zero;
-        // The Y angle reuses the loot rotate speed constant, 180, as a starting yaw in degrees.
-        frisbeeTrans.localRotation = Quaternion.Euler(FrisbeeData.GetFrisbeeMenuTilt(frisbeeId), GIFT_LOOT_ROTATE_SPEED, 0);
+        frisbeeTrans.localRotation = Quaternion.Euler(FrisbeeData.GetFrisbeeMenuTilt(frisbeeId), 180, 0);
         frisbeeTrans.localScale = Vector3.one * FRISBEEOBJECT_SCALE;
         return frisbeeGO;
     }

@@ -26,17 +26,12 @@ public static class MissionData
 		// never assigned would keep every field at its default value.
 		MissionData.missions = new MissionTemplate[100];
 
-		MissionTemplate[] missions = MissionData.missions;
-		int num = 0;
 		// This entry relies on default values. Its id, infoId and type stay at their zero
 		// defaults, so it is mission 0 and points at info entry 0 of whatever type the default
 		// enum value is.
-		MissionTemplate mission = default(MissionTemplate);
 		// A world or level of -1 means the mission is not tied to a particular world or level.
 		// Every mission uses this unless it explicitly sets a world or level.
-		mission.goal = 10; mission.world = -1; mission.level = -1;
-		mission.xp = 1;
-		missions[num] = mission;
+		missions[0] = new MissionTemplate { goal = 10, world = -1, level = -1, xp = 1 };
 		missions[1] = new MissionTemplate
 		{
 			id = 1,
@@ -941,403 +936,400 @@ public static class MissionData
 			level = -1,
 			xp = 3
 		};
-		MissionData.missions = missions;
 
 		// Each stat appears in up to three variants, in the fixed order cumulative, single game,
 		// then no crash. Mission infoIds depend on these positions, so inserting or reordering
 		// entries changes which objective every existing mission shows.
 		MissionData.statMissionInfo = new StatMissionInfo[42];
 		
-		var s1 = MissionData.statMissionInfo;
 		// The variable is reset to default before each entry. Without that, flags such as
 		// singleGame or noCrash set for the previous entry would carry over into the next one.
-		var s2 = default(StatMissionInfo);
-		s2.stat = Stat.Rings;
-		s2.objectiveTextId = StringID.MISSION_FLY_THROUGH_RINGS_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_FLY_THROUGH_RINGS_PROGRESS;
-		s1[0] = s2;
+		var statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.Rings;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_THROUGH_RINGS_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_FLY_THROUGH_RINGS_PROGRESS;
+		statMissionInfo[0] = statInfo;
 
 		// Single-game variants never set progressTextId, so it keeps its default value. Only
 		// cumulative and no-crash variants get a progress text.
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.Rings;
-		s2.objectiveTextId = StringID.MISSION_FLY_THROUGH_RINGS_IN_ONE_GAME_OBJECTIVE;
-		s2.singleGame = true;
-		s1[1] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.Rings;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_THROUGH_RINGS_IN_ONE_GAME_OBJECTIVE;
+		statInfo.singleGame = true;
+		statMissionInfo[1] = statInfo;
 		
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.Rings;
-		s2.objectiveTextId = StringID.MISSION_FLY_THROUGH_RINGS_NO_CRASH_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_FLY_THROUGH_RINGS_PROGRESS;
-		s2.noCrash = true;
-		s1[2] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.Rings;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_THROUGH_RINGS_NO_CRASH_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_FLY_THROUGH_RINGS_PROGRESS;
+		statInfo.noCrash = true;
+		statMissionInfo[2] = statInfo;
 		
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.Stars;
-		s2.objectiveTextId = StringID.MISSION_COLLECT_STARS_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_COLLECT_STARS_PROGRESS;
-		s1[3] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.Stars;
+		statInfo.objectiveTextId = StringID.MISSION_COLLECT_STARS_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_COLLECT_STARS_PROGRESS;
+		statMissionInfo[3] = statInfo;
 
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.Stars;
-		s2.objectiveTextId = StringID.MISSION_COLLECT_STARS_IN_ONE_GAME_OBJECTIVE;
-		s2.singleGame = true;
-		s1[4] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.Stars;
+		statInfo.objectiveTextId = StringID.MISSION_COLLECT_STARS_IN_ONE_GAME_OBJECTIVE;
+		statInfo.singleGame = true;
+		statMissionInfo[4] = statInfo;
 
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.Stars;
-		s2.objectiveTextId = StringID.MISSION_COLLECT_STARS_NO_CRASH_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_COLLECT_STARS_PROGRESS;
-		s2.noCrash = true;
-		s1[5] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.Stars;
+		statInfo.objectiveTextId = StringID.MISSION_COLLECT_STARS_NO_CRASH_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_COLLECT_STARS_PROGRESS;
+		statInfo.noCrash = true;
+		statMissionInfo[5] = statInfo;
 
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.GiftsCollectedIngame;
-		s2.objectiveTextId = StringID.MISSION_COLLECT_PRESENTS_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_COLLECT_PRESENTS_PROGRESS;
-		s1[6] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.GiftsCollectedIngame;
+		statInfo.objectiveTextId = StringID.MISSION_COLLECT_PRESENTS_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_COLLECT_PRESENTS_PROGRESS;
+		statMissionInfo[6] = statInfo;
 		
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.GiftsCollectedIngame;
-		s2.objectiveTextId = StringID.MISSION_COLLECT_PRESENTS_IN_ONE_GAME_OBJECTIVE;
-		s2.singleGame = true;
-		s1[7] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.GiftsCollectedIngame;
+		statInfo.objectiveTextId = StringID.MISSION_COLLECT_PRESENTS_IN_ONE_GAME_OBJECTIVE;
+		statInfo.singleGame = true;
+		statMissionInfo[7] = statInfo;
 
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.GiftsCollectedIngame;
-		s2.objectiveTextId = StringID.MISSION_COLLECT_PRESENTS_NO_CRASH_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_COLLECT_PRESENTS_PROGRESS;
-		s2.noCrash = true;
-		s1[8] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.GiftsCollectedIngame;
+		statInfo.objectiveTextId = StringID.MISSION_COLLECT_PRESENTS_NO_CRASH_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_COLLECT_PRESENTS_PROGRESS;
+		statInfo.noCrash = true;
+		statMissionInfo[8] = statInfo;
 		
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.StarCoinsCollectedIngame;
-		s2.objectiveTextId = StringID.MISSION_COLLECT_STARCOINS_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_COLLECT_STARCOINS_PROGRESS;
-		s1[9] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.StarCoinsCollectedIngame;
+		statInfo.objectiveTextId = StringID.MISSION_COLLECT_STARCOINS_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_COLLECT_STARCOINS_PROGRESS;
+		statMissionInfo[9] = statInfo;
 		
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.StarCoinsCollectedIngame;
-		s2.objectiveTextId = StringID.MISSION_COLLECT_STARCOINS_IN_ONE_GAME_OBJECTIVE;
-		s2.singleGame = true;
-		s1[10] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.StarCoinsCollectedIngame;
+		statInfo.objectiveTextId = StringID.MISSION_COLLECT_STARCOINS_IN_ONE_GAME_OBJECTIVE;
+		statInfo.singleGame = true;
+		statMissionInfo[10] = statInfo;
 
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.StarCoinsCollectedIngame;
-		s2.objectiveTextId = StringID.MISSION_COLLECT_STARCOINS_NO_CRASH_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_COLLECT_STARCOINS_PROGRESS;
-		s2.noCrash = true;
-		s1[11] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.StarCoinsCollectedIngame;
+		statInfo.objectiveTextId = StringID.MISSION_COLLECT_STARCOINS_NO_CRASH_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_COLLECT_STARCOINS_PROGRESS;
+		statInfo.noCrash = true;
+		statMissionInfo[11] = statInfo;
 		
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.MetersFlown;
-		s2.objectiveTextId = StringID.MISSION_FLY_METERS_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_FLY_METERS_PROGRESS;
-		s1[12] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.MetersFlown;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_METERS_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_FLY_METERS_PROGRESS;
+		statMissionInfo[12] = statInfo;
 		
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.MetersFlown;
-		s2.objectiveTextId = StringID.MISSION_FLY_METERS_IN_ONE_GAME_OBJECTIVE;
-		s2.singleGame = true;
-		s1[13] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.MetersFlown;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_METERS_IN_ONE_GAME_OBJECTIVE;
+		statInfo.singleGame = true;
+		statMissionInfo[13] = statInfo;
 
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.MetersFlown;
-		s2.objectiveTextId = StringID.MISSION_FLY_METERS_NO_CRASH_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_FLY_METERS_PROGRESS;
-		s2.noCrash = true;
-		s1[14] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.MetersFlown;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_METERS_NO_CRASH_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_FLY_METERS_PROGRESS;
+		statInfo.noCrash = true;
+		statMissionInfo[14] = statInfo;
 
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.MetersFlownSpeedzones;
-		s2.objectiveTextId = StringID.MISSION_FLY_METERS_ON_SPEEDZONE_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_FLY_METERS_ON_SPEEDZONE_PROGRESS;
-		s1[15] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.MetersFlownSpeedzones;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_METERS_ON_SPEEDZONE_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_FLY_METERS_ON_SPEEDZONE_PROGRESS;
+		statMissionInfo[15] = statInfo;
 
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.MetersFlownSpeedzones;
-		s2.objectiveTextId = StringID.MISSION_FLY_METERS_ON_SPEEDZONE_IN_ONE_GAME_OBJECTIVE;
-		s2.singleGame = true;
-		s1[16] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.MetersFlownSpeedzones;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_METERS_ON_SPEEDZONE_IN_ONE_GAME_OBJECTIVE;
+		statInfo.singleGame = true;
+		statMissionInfo[16] = statInfo;
 
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.MetersFlownSpeedzones;
-		s2.objectiveTextId = StringID.MISSION_FLY_METERS_ON_SPEEDZONE_NO_CRASH_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_FLY_METERS_ON_SPEEDZONE_PROGRESS;
-		s2.noCrash = true;
-		s1[17] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.MetersFlownSpeedzones;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_METERS_ON_SPEEDZONE_NO_CRASH_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_FLY_METERS_ON_SPEEDZONE_PROGRESS;
+		statInfo.noCrash = true;
+		statMissionInfo[17] = statInfo;
 		
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.LockedFlightElementsFlownThrough;
-		s2.objectiveTextId = StringID.MISSION_FLY_THROUGH_TUBES_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_FLY_THROUGH_TUBES_PROGRESS;
-		s1[18] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.LockedFlightElementsFlownThrough;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_THROUGH_TUBES_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_FLY_THROUGH_TUBES_PROGRESS;
+		statMissionInfo[18] = statInfo;
 
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.LockedFlightElementsFlownThrough;
-		s2.objectiveTextId = StringID.MISSION_FLY_THROUGH_TUBES_IN_ONE_GAME_OBJECTIVE;
-		s2.singleGame = true;
-		s1[19] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.LockedFlightElementsFlownThrough;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_THROUGH_TUBES_IN_ONE_GAME_OBJECTIVE;
+		statInfo.singleGame = true;
+		statMissionInfo[19] = statInfo;
 
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.LockedFlightElementsFlownThrough;
-		s2.objectiveTextId = StringID.MISSION_FLY_THROUGH_TUBES_NO_CRASH_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_FLY_THROUGH_TUBES_PROGRESS;
-		s2.noCrash = true;
-		s1[20] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.LockedFlightElementsFlownThrough;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_THROUGH_TUBES_NO_CRASH_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_FLY_THROUGH_TUBES_PROGRESS;
+		statInfo.noCrash = true;
+		statMissionInfo[20] = statInfo;
 		
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.BombsDodged;
-		s2.objectiveTextId = StringID.MISSION_DODGE_BOMBS_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_DODGE_BOMBS_PROGRESS;
-		s1[21] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.BombsDodged;
+		statInfo.objectiveTextId = StringID.MISSION_DODGE_BOMBS_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_DODGE_BOMBS_PROGRESS;
+		statMissionInfo[21] = statInfo;
 
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.BombsDodged;
-		s2.objectiveTextId = StringID.MISSION_DODGE_BOMBS_IN_ONE_GAME_OBJECTIVE;
-		s2.singleGame = true;
-		s1[22] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.BombsDodged;
+		statInfo.objectiveTextId = StringID.MISSION_DODGE_BOMBS_IN_ONE_GAME_OBJECTIVE;
+		statInfo.singleGame = true;
+		statMissionInfo[22] = statInfo;
 
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.BombsDodged;
-		s2.objectiveTextId = StringID.MISSION_DODGE_BOMBS_NO_CRASH_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_DODGE_BOMBS_PROGRESS;
-		s2.noCrash = true;
-		s1[23] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.BombsDodged;
+		statInfo.objectiveTextId = StringID.MISSION_DODGE_BOMBS_NO_CRASH_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_DODGE_BOMBS_PROGRESS;
+		statInfo.noCrash = true;
+		statMissionInfo[23] = statInfo;
 
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.Sawblades;
-		s2.objectiveTextId = StringID.MISSION_DODGE_SAWBLADES_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_DODGE_SAWBLADES_PROGRESS;
-		s1[24] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.Sawblades;
+		statInfo.objectiveTextId = StringID.MISSION_DODGE_SAWBLADES_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_DODGE_SAWBLADES_PROGRESS;
+		statMissionInfo[24] = statInfo;
 
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.Sawblades;
-		s2.objectiveTextId = StringID.MISSION_DODGE_SAWBLADES_IN_ONE_GAME_OBJECTIVE;
-		s2.singleGame = true;
-		s1[25] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.Sawblades;
+		statInfo.objectiveTextId = StringID.MISSION_DODGE_SAWBLADES_IN_ONE_GAME_OBJECTIVE;
+		statInfo.singleGame = true;
+		statMissionInfo[25] = statInfo;
 		
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.Sawblades;
-		s2.objectiveTextId = StringID.MISSION_DODGE_SAWBLADES_NO_CRASH_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_DODGE_SAWBLADES_PROGRESS;
-		s2.noCrash = true;
-		s1[26] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.Sawblades;
+		statInfo.objectiveTextId = StringID.MISSION_DODGE_SAWBLADES_NO_CRASH_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_DODGE_SAWBLADES_PROGRESS;
+		statInfo.noCrash = true;
+		statMissionInfo[26] = statInfo;
 		
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.MagnetsFlownThrough;
-		s2.objectiveTextId = StringID.MISSION_FLY_THROUGH_MAGNETFIELDS_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_FLY_THROUGH_MAGNETFIELDS_PROGRESS;
-		s1[27] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.MagnetsFlownThrough;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_THROUGH_MAGNETFIELDS_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_FLY_THROUGH_MAGNETFIELDS_PROGRESS;
+		statMissionInfo[27] = statInfo;
 		
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.MagnetsFlownThrough;
-		s2.objectiveTextId = StringID.MISSION_FLY_THROUGH_MAGNETFIELDS_IN_ONE_GAME_OBJECTIVE;
-		s2.singleGame = true;
-		s1[28] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.MagnetsFlownThrough;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_THROUGH_MAGNETFIELDS_IN_ONE_GAME_OBJECTIVE;
+		statInfo.singleGame = true;
+		statMissionInfo[28] = statInfo;
 		
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.MagnetsFlownThrough;
-		s2.objectiveTextId = StringID.MISSION_FLY_THROUGH_MAGNETFIELDS_NO_CRASH_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_FLY_THROUGH_MAGNETFIELDS_PROGRESS;
-		s2.noCrash = true;
-		s1[29] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.MagnetsFlownThrough;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_THROUGH_MAGNETFIELDS_NO_CRASH_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_FLY_THROUGH_MAGNETFIELDS_PROGRESS;
+		statInfo.noCrash = true;
+		statMissionInfo[29] = statInfo;
 		
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.FansFlownThrough;
-		s2.objectiveTextId = StringID.MISSION_FLY_THROUGH_TURBULENCE_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_FLY_THROUGH_TURBULENCE_PROGRESS;
-		s1[30] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.FansFlownThrough;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_THROUGH_TURBULENCE_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_FLY_THROUGH_TURBULENCE_PROGRESS;
+		statMissionInfo[30] = statInfo;
 		
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.FansFlownThrough;
-		s2.objectiveTextId = StringID.MISSION_FLY_THROUGH_TURBULENCE_IN_ONE_GAME_OBJECTIVE;
-		s2.singleGame = true;
-		s1[31] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.FansFlownThrough;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_THROUGH_TURBULENCE_IN_ONE_GAME_OBJECTIVE;
+		statInfo.singleGame = true;
+		statMissionInfo[31] = statInfo;
 		
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.FansFlownThrough;
-		s2.objectiveTextId = StringID.MISSION_FLY_THROUGH_TURBULENCE_NO_CRASH_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_FLY_THROUGH_TURBULENCE_PROGRESS;
-		s2.noCrash = true;
-		s1[32] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.FansFlownThrough;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_THROUGH_TURBULENCE_NO_CRASH_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_FLY_THROUGH_TURBULENCE_PROGRESS;
+		statInfo.noCrash = true;
+		statMissionInfo[32] = statInfo;
 		
-		s2 = default(StatMissionInfo);
+		statInfo = default(StatMissionInfo);
 		// Flicks has only two variants, cumulative and no crash. This shifts every later index by
 		// one compared with the three-per-stat pattern.
-		s2.stat = Stat.Flicks;
-		s2.objectiveTextId = StringID.MISSION_FLICK_FRISBEE_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_FLICK_FRISBEE_PROGRESS;
-		s1[33] = s2;
+		statInfo.stat = Stat.Flicks;
+		statInfo.objectiveTextId = StringID.MISSION_FLICK_FRISBEE_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_FLICK_FRISBEE_PROGRESS;
+		statMissionInfo[33] = statInfo;
 		
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.Flicks;
-		s2.objectiveTextId = StringID.MISSION_FLICK_FRISBEE_NO_CRASH_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_FLICK_FRISBEE_PROGRESS;
-		s2.noCrash = true;
-		s1[34] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.Flicks;
+		statInfo.objectiveTextId = StringID.MISSION_FLICK_FRISBEE_NO_CRASH_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_FLICK_FRISBEE_PROGRESS;
+		statInfo.noCrash = true;
+		statMissionInfo[34] = statInfo;
 		
-		s2 = default(StatMissionInfo);
+		statInfo = default(StatMissionInfo);
 		// The crash-into-animal stats each have only a cumulative variant.
-		s2.stat = Stat.CrashIntoAnimals;
-		s2.objectiveTextId = StringID.MISSION_CRASH_ANIMALS_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_CRASH_ANIMALS_PROGRESS;
-		s1[35] = s2;
+		statInfo.stat = Stat.CrashIntoAnimals;
+		statInfo.objectiveTextId = StringID.MISSION_CRASH_ANIMALS_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_CRASH_ANIMALS_PROGRESS;
+		statMissionInfo[35] = statInfo;
 
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.CrashIntoSheep;
-		s2.objectiveTextId = StringID.MISSION_CRASH_SHEEP_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_CRASH_SHEEP_PROGRESS;
-		s1[36] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.CrashIntoSheep;
+		statInfo.objectiveTextId = StringID.MISSION_CRASH_SHEEP_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_CRASH_SHEEP_PROGRESS;
+		statMissionInfo[36] = statInfo;
 
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.CrashIntoPanda;
-		s2.objectiveTextId = StringID.MISSION_CRASH_PANDA_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_CRASH_PANDA_PROGRESS;
-		s1[37] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.CrashIntoPanda;
+		statInfo.objectiveTextId = StringID.MISSION_CRASH_PANDA_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_CRASH_PANDA_PROGRESS;
+		statMissionInfo[37] = statInfo;
 
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.CrashIntoOrangutang;
-		s2.objectiveTextId = StringID.MISSION_CRASH_ORANGUTANG_OBJECTIVE;
-		s2.progressTextId = StringID.MISSION_CRASH_ORANGUTANG_PROGRESS;
-		s1[38] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.CrashIntoOrangutang;
+		statInfo.objectiveTextId = StringID.MISSION_CRASH_ORANGUTANG_OBJECTIVE;
+		statInfo.progressTextId = StringID.MISSION_CRASH_ORANGUTANG_PROGRESS;
+		statMissionInfo[38] = statInfo;
 		
 		// completeIfEqual together with singleGame means the count in one game must equal the goal
 		// exactly. Going over the goal does not count.
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.Stars;
-		s2.objectiveTextId = StringID.MISSION_COLLECT_EXACTLY_X_STARS_OBJECTIVE;
-		s2.singleGame = true;
-		s2.completeIfEqual = true;
-		s1[39] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.Stars;
+		statInfo.objectiveTextId = StringID.MISSION_COLLECT_EXACTLY_X_STARS_OBJECTIVE;
+		statInfo.singleGame = true;
+		statInfo.completeIfEqual = true;
+		statMissionInfo[39] = statInfo;
 		
 		// completeIfLess inverts the comparison: the mission is met when the ring count stays
 		// below the goal within a single game without crashing.
-		s2 = default(StatMissionInfo);
-		s2.stat = Stat.Rings;
-		s2.objectiveTextId = StringID.MISSION_COMPLETE_WITHOUT_FLY_THROUGH_RINGS_OBJECTIVE;
-		s2.singleGame = true;
-		s2.completeIfLess = true;
-		s2.noCrash = true;
-		s1[40] = s2;
+		statInfo = default(StatMissionInfo);
+		statInfo.stat = Stat.Rings;
+		statInfo.objectiveTextId = StringID.MISSION_COMPLETE_WITHOUT_FLY_THROUGH_RINGS_OBJECTIVE;
+		statInfo.singleGame = true;
+		statInfo.completeIfLess = true;
+		statInfo.noCrash = true;
+		statMissionInfo[40] = statInfo;
 		
-		s2 = default(StatMissionInfo);
+		statInfo = default(StatMissionInfo);
 		// This entry has no progress text. The goal is a number of seconds within one game.
-		s2.stat = Stat.SecondsFlown;
-		s2.objectiveTextId = StringID.MISSION_FLY_FOR_MORE_THAN_X_SECONDS_OBJECTIVE;
-		s2.singleGame = true;
-		s1[41] = s2;
+		statInfo.stat = Stat.SecondsFlown;
+		statInfo.objectiveTextId = StringID.MISSION_FLY_FOR_MORE_THAN_X_SECONDS_OBJECTIVE;
+		statInfo.singleGame = true;
+		statMissionInfo[41] = statInfo;
 		
 		// Each event type is followed by its world- and level-specific variants. They share the
 		// same gameEvent value and differ only in text, so any world or level restriction comes
 		// from the MissionTemplate's world and level fields.
 		MissionData.gameEventMissionInfo = new GameEventMissionInfo[21];
 		
-		var s3 = MissionData.gameEventMissionInfo;
-		var s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.GET_SILVER;
-		s4.objectiveTextId = StringID.MISSION_GET_SILVER_OBJECTIVE;
-		s3[0] = s4;
+		var eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.GET_SILVER;
+		eventInfo.objectiveTextId = StringID.MISSION_GET_SILVER_OBJECTIVE;
+		gameEventMissionInfo[0] = eventInfo;
 		
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.GET_SILVER;
-		s4.objectiveTextId = StringID.MISSION_GET_SILVER_SPECIFIC_WORLD_OBJECTIVE;
-		s3[1] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.GET_SILVER;
+		eventInfo.objectiveTextId = StringID.MISSION_GET_SILVER_SPECIFIC_WORLD_OBJECTIVE;
+		gameEventMissionInfo[1] = eventInfo;
 		
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.GET_SILVER;
-		s4.objectiveTextId = StringID.MISSION_GET_SILVER_SPECIFIC_WORLD_AND_LEVEL_OBJECTIVE;
-		s3[2] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.GET_SILVER;
+		eventInfo.objectiveTextId = StringID.MISSION_GET_SILVER_SPECIFIC_WORLD_AND_LEVEL_OBJECTIVE;
+		gameEventMissionInfo[2] = eventInfo;
 		
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.GET_SILVER;
-		s4.objectiveTextId = StringID.MISSION_GET_SILVER_ANY_WORLD_SPECIFIC_LEVEL_OBJECTIVE;
-		s3[3] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.GET_SILVER;
+		eventInfo.objectiveTextId = StringID.MISSION_GET_SILVER_ANY_WORLD_SPECIFIC_LEVEL_OBJECTIVE;
+		gameEventMissionInfo[3] = eventInfo;
 
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.GET_GOLD;
-		s4.objectiveTextId = StringID.MISSION_GET_GOLD_OBJECTIVE;
-		s3[4] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.GET_GOLD;
+		eventInfo.objectiveTextId = StringID.MISSION_GET_GOLD_OBJECTIVE;
+		gameEventMissionInfo[4] = eventInfo;
 
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.GET_GOLD;
-		s4.objectiveTextId = StringID.MISSION_GET_GOLD_SPECIFIC_WORLD_OBJECTIVE;
-		s3[5] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.GET_GOLD;
+		eventInfo.objectiveTextId = StringID.MISSION_GET_GOLD_SPECIFIC_WORLD_OBJECTIVE;
+		gameEventMissionInfo[5] = eventInfo;
 		
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.GET_GOLD;
-		s4.objectiveTextId = StringID.MISSION_GET_GOLD_SPECIFIC_WORLD_AND_LEVEL_OBJECTIVE;
-		s3[6] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.GET_GOLD;
+		eventInfo.objectiveTextId = StringID.MISSION_GET_GOLD_SPECIFIC_WORLD_AND_LEVEL_OBJECTIVE;
+		gameEventMissionInfo[6] = eventInfo;
 		
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.GET_GOLD;
-		s4.objectiveTextId = StringID.MISSION_GET_GOLD_ANY_WORLD_SPECIFIC_LEVEL_OBJECTIVE;
-		s3[7] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.GET_GOLD;
+		eventInfo.objectiveTextId = StringID.MISSION_GET_GOLD_ANY_WORLD_SPECIFIC_LEVEL_OBJECTIVE;
+		gameEventMissionInfo[7] = eventInfo;
 		
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.COMPLETE_BONUS_LEVEL;
-		s4.objectiveTextId = StringID.MISSION_COMPLETE_BONUS_LEVEL_OBJECTIVE;
-		s3[8] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.COMPLETE_BONUS_LEVEL;
+		eventInfo.objectiveTextId = StringID.MISSION_COMPLETE_BONUS_LEVEL_OBJECTIVE;
+		gameEventMissionInfo[8] = eventInfo;
 		
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.FLY_THROUGH_WINDMILL;
-		s4.objectiveTextId = StringID.MISSION_FLY_THROUGH_WINDMILL_OBJECTIVE;
-		s3[9] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.FLY_THROUGH_WINDMILL;
+		eventInfo.objectiveTextId = StringID.MISSION_FLY_THROUGH_WINDMILL_OBJECTIVE;
+		gameEventMissionInfo[9] = eventInfo;
 		
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.FLY_THROUGH_TREASUREROOM;
-		s4.objectiveTextId = StringID.MISSION_FLY_THROUGH_TREASUREROOM_OBJECTIVE;
-		s3[10] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.FLY_THROUGH_TREASUREROOM;
+		eventInfo.objectiveTextId = StringID.MISSION_FLY_THROUGH_TREASUREROOM_OBJECTIVE;
+		gameEventMissionInfo[10] = eventInfo;
 		
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.FLY_THROUGH_CRYSTALCAVE;
-		s4.objectiveTextId = StringID.MISSION_FLY_THROUGH_CRYSTALCAVE_OBJECTIVE;
-		s3[11] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.FLY_THROUGH_CRYSTALCAVE;
+		eventInfo.objectiveTextId = StringID.MISSION_FLY_THROUGH_CRYSTALCAVE_OBJECTIVE;
+		gameEventMissionInfo[11] = eventInfo;
 		
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.FLY_UNDER_WATERFALL;
-		s4.objectiveTextId = StringID.MISSION_FLY_UNDER_WATERFALL_OBJECTIVE;
-		s3[12] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.FLY_UNDER_WATERFALL;
+		eventInfo.objectiveTextId = StringID.MISSION_FLY_UNDER_WATERFALL_OBJECTIVE;
+		gameEventMissionInfo[12] = eventInfo;
 		
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.FLY_ON_GREATWALL;
-		s4.objectiveTextId = StringID.MISSION_FLY_ON_GREATWALL_OBJECTIVE;
-		s3[13] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.FLY_ON_GREATWALL;
+		eventInfo.objectiveTextId = StringID.MISSION_FLY_ON_GREATWALL_OBJECTIVE;
+		gameEventMissionInfo[13] = eventInfo;
 		
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.FLY_BY_LIGHTHOUSE;
-		s4.objectiveTextId = StringID.MISSION_FLY_BY_LIGHTHOUSE_OBJECTIVE;
-		s3[14] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.FLY_BY_LIGHTHOUSE;
+		eventInfo.objectiveTextId = StringID.MISSION_FLY_BY_LIGHTHOUSE_OBJECTIVE;
+		gameEventMissionInfo[14] = eventInfo;
 		
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.COMPLETE_LEVEL_WITH_TAP_AND_TILT_CONTROLS;
-		s4.objectiveTextId = StringID.MISSION_CONTROLS_TAP_AND_TILT_OBJECTIVE;
-		s3[15] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.COMPLETE_LEVEL_WITH_TAP_AND_TILT_CONTROLS;
+		eventInfo.objectiveTextId = StringID.MISSION_CONTROLS_TAP_AND_TILT_OBJECTIVE;
+		gameEventMissionInfo[15] = eventInfo;
 
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.COMPLETE_LEVEL_WITH_TAP_AND_TILT_CONTROLS;
-		s4.objectiveTextId = StringID.MISSION_CONTROLS_TAP_AND_TILT_SPECIFIC_WORLD_AND_LEVEL_OBJECTIVE;
-		s3[16] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.COMPLETE_LEVEL_WITH_TAP_AND_TILT_CONTROLS;
+		eventInfo.objectiveTextId = StringID.MISSION_CONTROLS_TAP_AND_TILT_SPECIFIC_WORLD_AND_LEVEL_OBJECTIVE;
+		gameEventMissionInfo[16] = eventInfo;
 		
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.CRASH_INTO_GOALRING;
-		s4.objectiveTextId = StringID.MISSION_CRASH_GOALRING_OBJECTIVE;
-		s3[17] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.CRASH_INTO_GOALRING;
+		eventInfo.objectiveTextId = StringID.MISSION_CRASH_GOALRING_OBJECTIVE;
+		gameEventMissionInfo[17] = eventInfo;
 		
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.CRASH_INTO_GOALRING_WITH_ALL_STARS_IN_LEVEL;
-		s4.objectiveTextId = StringID.MISSION_CRASH_GOALRING_WITH_GOLD_OBJECTIVE;
-		s3[18] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.CRASH_INTO_GOALRING_WITH_ALL_STARS_IN_LEVEL;
+		eventInfo.objectiveTextId = StringID.MISSION_CRASH_GOALRING_WITH_GOLD_OBJECTIVE;
+		gameEventMissionInfo[18] = eventInfo;
 		
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.CRASH_IN_5_SECS;
-		s4.objectiveTextId = StringID.MISSION_CRASH_IN_LESS_THAN_5_SECONDS_OBJECTIVE;
-		s3[19] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.CRASH_IN_5_SECS;
+		eventInfo.objectiveTextId = StringID.MISSION_CRASH_IN_LESS_THAN_5_SECONDS_OBJECTIVE;
+		gameEventMissionInfo[19] = eventInfo;
 		
-		s4 = default(GameEventMissionInfo);
-		s4.gameEvent = GameEventId.CRASH_IN_2_SECS;
-		s4.objectiveTextId = StringID.MISSION_CRASH_IN_LESS_THAN_2_SECONDS_OBJECTIVE;
-		s3[20] = s4;
+		eventInfo = default(GameEventMissionInfo);
+		eventInfo.gameEvent = GameEventId.CRASH_IN_2_SECS;
+		eventInfo.objectiveTextId = StringID.MISSION_CRASH_IN_LESS_THAN_2_SECONDS_OBJECTIVE;
+		gameEventMissionInfo[20] = eventInfo;
 	}
 
 	/// <summary>

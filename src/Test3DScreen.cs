@@ -73,7 +73,7 @@ public class Test3DScreen : UIScreen
 			items3D[i].localEulerAngles = new Vector3(220, 0, 0);
 			items3D[i].localScale = new Vector3(1.5f, 1.5f, 1.5f);
 
-			GameObject itemOverlay  = NGUITools.AddChild(overlayGrid.gameObject, prefabItemOverlay);
+			NGUITools.AddChild(overlayGrid.gameObject, prefabItemOverlay);
 		}
 	}
 

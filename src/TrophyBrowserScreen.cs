@@ -387,7 +387,7 @@ public class TrophyBrowserScreen : UIScreen
 			if(overWritesForY.Count == grids.Length)
 			{
 				// Row of trophy i; with 5 per row, i = 7 gives row 1.
-				motion.overWriteY = overWritesForY[(int)(i/(float)elementsInEachRow)];
+				motion.overWriteY = overWritesForY[i/elementsInEachRow];
 			}
 			
 		}
@@ -436,7 +436,7 @@ public class TrophyBrowserScreen : UIScreen
 		{
 			overlayGridGO[i] = NGUITools.AddChild(overlayPanelGameObject);
 			overlayGridGO[i].name = i + " overlayGrid";
-			overlayGrid[i] = (UIGrid)overlayGridGO[i].AddComponent<UIGrid>();
+			overlayGrid[i] = overlayGridGO[i].AddComponent<UIGrid>();
 			
 			overlayGrid[i].arrangement = grids[i].arrangement;
 			overlayGrid[i].cellWidth = grids[i].cellWidth;

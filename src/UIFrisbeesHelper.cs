@@ -54,8 +54,7 @@ public class UIFrisbeesHelper : MonoBehaviour
     public void RefreshFrisbees()
     {
         // The factor goes straight into the slider, which expects a value from 0 to 1.
-        float percent = PlayerData.instance.frisbeeStatus.GetCollectionCompleteFactor(_index);
-        progressBar.sliderValue = percent;
+        progressBar.sliderValue = PlayerData.instance.frisbeeStatus.GetCollectionCompleteFactor(_index);
         label.text =
             PlayerData.instance.frisbeeStatus.CountUnlockedFrisbees(_index)
             + "/"

@@ -36,7 +36,7 @@ public class UILevelSelectorHelper : MonoBehaviour
 			LevelStatus ls = PlayerData.instance.levelStatus[PlayerData.instance.currentWorldIndex, i];
 			
 			slots[i].level = i;
-			slots[i].levelNumber.text = ((int)(i+1)).ToString();
+			slots[i].levelNumber.text = (i+1).ToString();
 			
 			if ( ls == LevelStatus.Locked ) {
 				slots[i].levelNumber.enabled = false;

@@ -53,8 +53,7 @@ public class UITrophiesHelper : MonoBehaviour {
     public void RefreshTrophies()
     {
         // The factor goes straight into the slider, which expects a value from 0 to 1.
-        float percent = PlayerData.instance.trophyStatus.GetCollectionCompleteFactor(_collection);
-        progressBar.sliderValue = percent;
+        progressBar.sliderValue = PlayerData.instance.trophyStatus.GetCollectionCompleteFactor(_collection);
         label.text =
             PlayerData.instance.trophyStatus.CountUnlockedTrophies(_collection)
             + "/"

@@ -204,7 +204,7 @@ public class WorldSelectionScreen : UIScreen
 		{
 			overlayGridGO[i] = NGUITools.AddChild(overlayPanelGameObject);
 			overlayGridGO[i].name = i + " overlayGrid";
-			overlayGrid[i] = (UIGrid)overlayGridGO[i].AddComponent<UIGrid>();
+			overlayGrid[i] = overlayGridGO[i].AddComponent<UIGrid>();
 			
 			overlayGrid[i].arrangement = grids[i].arrangement;
 			overlayGrid[i].cellWidth = grids[i].cellWidth;
@@ -305,9 +305,8 @@ public class WorldSelectionScreen : UIScreen
 		WorldClicked(worldIndex);
 	}
 	
-	public void WorldClicked (int sendWorldIndex)
+	public void WorldClicked (int worldIndex)
 	{
-		int worldIndex = sendWorldIndex;
 		// Only the first gift world counts. Its first level being locked opens the gift unlock
 		// screen rather than the level list.
 		if(worldIndex == GetGiftWorldIndex())

@@ -158,7 +158,7 @@ namespace UnityEngine
 			{
 				EngineHost.Awaken(made);
 			}
-			return go != null ? (Object)copy : map[component];
+			return go != null ? copy : map[component];
 		}
 
 		private static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map, List<Component> sources)
