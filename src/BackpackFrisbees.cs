@@ -137,9 +137,9 @@ public class BackPackFrisbees : UIScreen
 			for (int j = 0; j < elementsInEachRow; j++)
 			{
 				// Sets UI frisbee as child to their grids.
-				GameObject kGO = NGUITools.AddChild(grids[i].gameObject, prefabItem);
-				gridsOfItems[i, j] = kGO.transform;
-				kGO.name = j.ToString();
+				GameObject itemGO = NGUITools.AddChild(grids[i].gameObject, prefabItem);
+				gridsOfItems[i, j] = itemGO.transform;
+				itemGO.name = j.ToString();
 
 				// Sets the 3D frisbees.
 				GameObject model = FrisbeeData.CreateFrisbeeForMenu(FrisbeeData.GetCollectionRepresentative(j + (i * elementsInEachRow)));
@@ -154,7 +154,7 @@ public class BackPackFrisbees : UIScreen
 				gridsOfItems3D[i, j].localScale *= SCALEFOR3DMODELS;
 
 				// Sets up the frisbees in overlay.
-				GameObject kSpriteGO = NGUITools.AddChild(overlayGrid[i].gameObject, prefabItemOverlay);
+				GameObject overlayItemGO = NGUITools.AddChild(overlayGrid[i].gameObject, prefabItemOverlay);
 				
 				// Sets the frisbees to spin.
 				MotionForMenuElements motionFrisbees = gridsOfItems3D[i, j].GetComponent<MotionForMenuElements>();
@@ -174,7 +174,7 @@ public class BackPackFrisbees : UIScreen
 
 				// The flat index j + i * elementsInEachRow is the same collection index used for
 				// the model. For example, grid 1, item 2 with 5 per grid gives 7.
-				kGO.GetComponent<UIFrisbeesHelper>().Init(j + (i * elementsInEachRow), kSpriteGO.GetComponent<UIFrisbeesOverlayHelper>());
+				itemGO.GetComponent<UIFrisbeesHelper>().Init(j + (i * elementsInEachRow), overlayItemGO.GetComponent<UIFrisbeesOverlayHelper>());
 			}
 		}
 	}
@@ -242,12 +242,12 @@ public class BackPackFrisbees : UIScreen
 	private void SetupGrid()
 	{
 		// Sets up the grids.
-		GameObject overlayPanelGO = new GameObject("Parent3D");
-		parent3D = overlayPanelGO.transform;
+		GameObject parent3DGO = new GameObject("Parent3D");
+		parent3D = parent3DGO.transform;
 		parent3D.parent = UIController.instance.cameraUI3D.transform;
 		// The 3D parent is put on the layer cameraUI3D renders. Children
 		// created later do not inherit this layer.
-		overlayPanelGO.layer = Layers.MENU;
+		parent3DGO.layer = Layers.MENU;
 
 		GameObject go = NGUITools.AddChild(UIController.instance.overlayAnchor.gameObject);
 		go.name = "OverlayPanel";
@@ -313,9 +313,9 @@ public class BackPackFrisbees : UIScreen
 				{
 					// This maps the UI cell's screen point into cameraUI3D space at the model's
 					// own depth, so the 3D model is drawn over the 2D cell.
-					Vector3 pointInViewSpace = UIController.instance.cameraUIMain.WorldToScreenPoint(gridsOfItems[i, j].position);
-					pointInViewSpace.z = UIController.instance.cameraUI3D.WorldToScreenPoint(gridsOfItems3D[i, j].position).z;
-					Vector3 pointInWorldSpace = UIController.instance.cameraUI3D.ScreenToWorldPoint(pointInViewSpace);
+					Vector3 pointInScreenSpace = UIController.instance.cameraUIMain.WorldToScreenPoint(gridsOfItems[i, j].position);
+					pointInScreenSpace.z = UIController.instance.cameraUI3D.WorldToScreenPoint(gridsOfItems3D[i, j].position).z;
+					Vector3 pointInWorldSpace = UIController.instance.cameraUI3D.ScreenToWorldPoint(pointInScreenSpace);
 					
 					// iPad have a different screen aspect ratio.
 					if (DeviceInfo.isIPad())
@@ -343,11 +343,11 @@ public class BackPackFrisbees : UIScreen
 		}
 
 		// Keep 3D frisbees on top and moves with panels.
-		Vector3 viewSpace = UIController.instance.cameraUIMain.WorldToScreenPoint(mainPanel.transform.position);
+		Vector3 screenSpace = UIController.instance.cameraUIMain.WorldToScreenPoint(mainPanel.transform.position);
 		// parent3D keeps its depth and follows the main panel's screen position, so the models
 		// scroll with the panel.
-		viewSpace.z = UIController.instance.cameraUI3D.WorldToScreenPoint(parent3D.position).z;
-		Vector3 worldSpace = UIController.instance.cameraUI3D.ScreenToWorldPoint(viewSpace);
+		screenSpace.z = UIController.instance.cameraUI3D.WorldToScreenPoint(parent3D.position).z;
+		Vector3 worldSpace = UIController.instance.cameraUI3D.ScreenToWorldPoint(screenSpace);
 		parent3D.transform.position = worldSpace;
 	}
 }

@@ -134,9 +134,9 @@ public class BackPackTrophies : UIScreen
 			for (int j = 0; j < elementsInEachRow; j++)
 			{
 				// Make trophies children to the grids.
-				GameObject kGO = NGUITools.AddChild(grids[i].gameObject, prefabItem);
-				gridsOfItems[i, j] = kGO.transform;
-				kGO.name = j.ToString();
+				GameObject itemGO = NGUITools.AddChild(grids[i].gameObject, prefabItem);
+				gridsOfItems[i, j] = itemGO.transform;
+				itemGO.name = j.ToString();
 
 				// Set up the 3D trophies.
 				GameObject model = TrophyData.CreateUITrophy(TrophyData.GetCollectionRepresentative(j + (i * elementsInEachRow)));
@@ -151,7 +151,7 @@ public class BackPackTrophies : UIScreen
 				gridsOfItems3D[i, j].localScale *= SCALEFOR3DMODELS;
 
 				// Initializes the overlay.
-				GameObject kSpriteGO = NGUITools.AddChild(overlayGrid[i].gameObject, prefabItemOverlay);
+				GameObject overlayItemGO = NGUITools.AddChild(overlayGrid[i].gameObject, prefabItemOverlay);
 				
 				MotionForMenuElements motionTrophies = gridsOfItems3D[i, j].GetComponent<MotionForMenuElements>();
 				
@@ -169,7 +169,7 @@ public class BackPackTrophies : UIScreen
 
 				// The same flat collection index as the model. For example, grid 1, item 3 with 5
 				// per grid gives 8.
-				kGO.GetComponent<UITrophiesHelper>().Init(j + (i * elementsInEachRow), kSpriteGO.GetComponent<UITrophiesOverlayHelper>());
+				itemGO.GetComponent<UITrophiesHelper>().Init(j + (i * elementsInEachRow), overlayItemGO.GetComponent<UITrophiesOverlayHelper>());
 			}
 		}
 	}
@@ -235,11 +235,11 @@ public class BackPackTrophies : UIScreen
 	// Initializes the grids.
 	private void SetupGrid()
 	{
-		GameObject overlayPanelGO = new GameObject("Parent3D");
-		parent3D = overlayPanelGO.transform;
+		GameObject parent3DGO = new GameObject("Parent3D");
+		parent3D = parent3DGO.transform;
 		parent3D.parent = UIController.instance.cameraUI3D.transform;
 		// The layer is not passed on to the models parented under this object later.
-		overlayPanelGO.layer = Layers.MENU;
+		parent3DGO.layer = Layers.MENU;
 
 		GameObject go = NGUITools.AddChild(UIController.instance.overlayAnchor.gameObject);
 		go.name = "OverlayPanel";
@@ -301,9 +301,9 @@ public class BackPackTrophies : UIScreen
 			{
 				for (int j = 0; j < elementsInEachRow; j++)
 				{
-					Vector3 pointInViewSpace = UIController.instance.cameraUIMain.WorldToScreenPoint(gridsOfItems[i, j].position);
-					pointInViewSpace.z = UIController.instance.cameraUI3D.WorldToScreenPoint(gridsOfItems3D[i, j].position).z;
-					Vector3 pointInWorldSpace = UIController.instance.cameraUI3D.ScreenToWorldPoint(pointInViewSpace);
+					Vector3 pointInScreenSpace = UIController.instance.cameraUIMain.WorldToScreenPoint(gridsOfItems[i, j].position);
+					pointInScreenSpace.z = UIController.instance.cameraUI3D.WorldToScreenPoint(gridsOfItems3D[i, j].position).z;
+					Vector3 pointInWorldSpace = UIController.instance.cameraUI3D.ScreenToWorldPoint(pointInScreenSpace);
 					
 					if (DeviceInfo.isIPad())
 					{
@@ -320,21 +320,21 @@ public class BackPackTrophies : UIScreen
 			}
 			
 			// Sets so the trophies spin.
-			foreach (MotionForMenuElements motionForBackpacks in elements)
+			foreach (MotionForMenuElements motionForTrophies in elements)
 			{
-				motionForBackpacks.amountPositionX = 0.01f;
+				motionForTrophies.amountPositionX = 0.01f;
 				// Trophies spin continuously about their own forward axis.
-				motionForBackpacks.ongoingSpinnSpeed = Globals.TROPHYMENUROTATIONSPEED;
-				motionForBackpacks.ongoingSpinnAxis = motionForBackpacks.transform.forward;
+				motionForTrophies.ongoingSpinnSpeed = Globals.TROPHYMENUROTATIONSPEED;
+				motionForTrophies.ongoingSpinnAxis = motionForTrophies.transform.forward;
 			}
 		}
 
 		// Makes sure the UI sprites are on top.
-		Vector3 viewSpace = UIController.instance.cameraUIMain.WorldToScreenPoint(mainPanel.transform.position);
+		Vector3 screenSpace = UIController.instance.cameraUIMain.WorldToScreenPoint(mainPanel.transform.position);
 		// parent3D keeps its depth and tracks the main panel's screen position, so the models
 		// scroll with it.
-		viewSpace.z = UIController.instance.cameraUI3D.WorldToScreenPoint(parent3D.position).z;
-		Vector3 worldSpace = UIController.instance.cameraUI3D.ScreenToWorldPoint(viewSpace);
+		screenSpace.z = UIController.instance.cameraUI3D.WorldToScreenPoint(parent3D.position).z;
+		Vector3 worldSpace = UIController.instance.cameraUI3D.ScreenToWorldPoint(screenSpace);
 		parent3D.transform.position = worldSpace;
 	}
 }

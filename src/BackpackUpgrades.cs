@@ -136,9 +136,9 @@ public class BackpackUpgrades : UIScreen {
 
     private void RefreshUpgrades()
     {
-        foreach (UIUpgradeHelper ugd in _listOfUpgrades)
+        foreach (UIUpgradeHelper upgradeHelper in _listOfUpgrades)
         {
-            ugd.RefreshUpgrade();
+            upgradeHelper.RefreshUpgrade();
         }
     }
 

@@ -297,16 +297,16 @@ public class BuyFrisbeeScreen : UIScreen
 
 
 
-            GameObject newMesh = FrisbeeData.CreateFrisbeeForMenu(FrisbeeData.GetCollectionFrisbee(_collection, i));
+            GameObject newModel = FrisbeeData.CreateFrisbeeForMenu(FrisbeeData.GetCollectionFrisbee(_collection, i));
             // Tilt is set on the old model first so the replacement can copy its final rotation.
             frisbees[i].transform.localEulerAngles = Vector3.right * FrisbeeData.GetFrisbeeMenuTilt(FrisbeeData.GetCollectionFrisbee(_collection, i)) + Vector3.up * 180;
-            newMesh.transform.rotation = frisbees[i].transform.rotation;
-            newMesh.transform.parent = frisbees[i].transform.parent;
-            newMesh.transform.position = frisbees[i].transform.position;
-            newMesh.layer = frisbees[i].layer;
+            newModel.transform.rotation = frisbees[i].transform.rotation;
+            newModel.transform.parent = frisbees[i].transform.parent;
+            newModel.transform.position = frisbees[i].transform.position;
+            newModel.layer = frisbees[i].layer;
 
             GameObject.Destroy(frisbees[i]);
-            frisbees[i] = newMesh;
+            frisbees[i] = newModel;
 
             if (FrisbeeData.GetFrisbeeFrisbeeUnlockType(FrisbeeData.GetCollectionFrisbee(_collection, i)) == FrisbeeUnlockType.BonusLevel)
             {
@@ -326,10 +326,10 @@ public class BuyFrisbeeScreen : UIScreen
                                    
             }
 
-            MotionForMenuElements mfme = newMesh.GetComponent<MotionForMenuElements>();
+            MotionForMenuElements mfme = newModel.GetComponent<MotionForMenuElements>();
             if (mfme == null)
             {
-                mfme = newMesh.AddComponent<MotionForMenuElements>();
+                mfme = newModel.AddComponent<MotionForMenuElements>();
             }
             else
             {

@@ -153,18 +153,18 @@ public class CoinShopScreen : UIScreen {
 			
 			// Create Overlay
 			GameObject overlayInstance = NGUITools.AddChild(overlayGrid.gameObject, prefabItemOverlay);
-			UICoinChoiceOverlayHelper tiuco = overlayInstance.GetComponent<UICoinChoiceOverlayHelper>();
-			UICoinChoiceHelper tiu = UIinstance.GetComponent<UICoinChoiceHelper>();
+			UICoinChoiceOverlayHelper overlayHelper = overlayInstance.GetComponent<UICoinChoiceOverlayHelper>();
+			UICoinChoiceHelper coinChoiceHelper = UIinstance.GetComponent<UICoinChoiceHelper>();
 				
-			uiCoinShopHelpers.Add(tiu);
+			uiCoinShopHelpers.Add(coinChoiceHelper);
 			
 			if (itemIndex == 0)
 			{
-				tiu.InitCoinChoice(kvp.Key, tiuco, true, false); // initAsFirstChoice
+				coinChoiceHelper.InitCoinChoice(kvp.Key, overlayHelper, true, false); // initAsFirstChoice
 			}
 			else
 			{
-				tiu.InitCoinChoice(kvp.Key, tiuco);
+				coinChoiceHelper.InitCoinChoice(kvp.Key, overlayHelper);
 			}
 		}
 		
@@ -214,14 +214,14 @@ public class CoinShopScreen : UIScreen {
 		
 		// Create Overlay
 		GameObject overlayInstance = NGUITools.AddChild(overlayGrid.gameObject, prefabItemOverlay);
-		UICoinChoiceOverlayHelper tiuco = overlayInstance.GetComponent<UICoinChoiceOverlayHelper>();
-		UICoinChoiceHelper tiu = UIinstance.GetComponent<UICoinChoiceHelper>();
+		UICoinChoiceOverlayHelper overlayHelper = overlayInstance.GetComponent<UICoinChoiceOverlayHelper>();
+		UICoinChoiceHelper coinChoiceHelper = UIinstance.GetComponent<UICoinChoiceHelper>();
 		
-		uiCoinShopHelpers.Add(tiu);
+		uiCoinShopHelpers.Add(coinChoiceHelper);
 		
 		// Passes the profile index, not the slot index; RefreshEarners looks the profile up by
 		// earnerProfileIndex.
-		tiu.InitCoinEarn(idForAdColony, tiuco, true, true);
+		coinChoiceHelper.InitCoinEarn(idForAdColony, overlayHelper, true, true);
 		
 		return itemIndex;
 	}
@@ -274,12 +274,12 @@ public class CoinShopScreen : UIScreen {
 			
 			// Create Overlay
 			GameObject overlayInstance = NGUITools.AddChild(overlayGrid.gameObject, prefabItemOverlay);
-			UICoinChoiceOverlayHelper tiuco = overlayInstance.GetComponent<UICoinChoiceOverlayHelper>();
-			UICoinChoiceHelper tiu = UIinstance.GetComponent<UICoinChoiceHelper>();
+			UICoinChoiceOverlayHelper overlayHelper = overlayInstance.GetComponent<UICoinChoiceOverlayHelper>();
+			UICoinChoiceHelper coinChoiceHelper = UIinstance.GetComponent<UICoinChoiceHelper>();
 
-			uiCoinShopHelpers.Add(tiu);
+			uiCoinShopHelpers.Add(coinChoiceHelper);
 			
-			tiu.InitCoinEarn(i, tiuco, true, true);			
+			coinChoiceHelper.InitCoinEarn(i, overlayHelper, true, true);			
 		}
 		
 		return itemIndex;		
@@ -290,9 +290,9 @@ public class CoinShopScreen : UIScreen {
 	/// </summary>
 	private void RefreshInApps()
 	{
-		foreach (UICoinChoiceHelper tiu in uiCoinShopHelpers)
+		foreach (UICoinChoiceHelper coinChoiceHelper in uiCoinShopHelpers)
 		{
-			tiu.RefreshCoinChoice();
+			coinChoiceHelper.RefreshCoinChoice();
 		}
 	}
 	
@@ -301,17 +301,17 @@ public class CoinShopScreen : UIScreen {
 	/// </summary>
 	private void RefreshEarners()
 	{
-		foreach (UICoinChoiceHelper tiu in uiCoinShopHelpers)
+		foreach (UICoinChoiceHelper coinChoiceHelper in uiCoinShopHelpers)
 		{
-			if (tiu.coinType != UICoinChoiceHelper.CoinType.earner)
+			if (coinChoiceHelper.coinType != UICoinChoiceHelper.CoinType.earner)
 				continue;
 
-			EarnCurrencyData.EarnCurrencyProfile profile = EarnCurrencyData.profiles[tiu.earnerProfileIndex];
+			EarnCurrencyData.EarnCurrencyProfile profile = EarnCurrencyData.profiles[coinChoiceHelper.earnerProfileIndex];
 			
 			// If the Earner shouldn't show in GUI, then hide
 			if (!EarnCurrencyData.ShouldShowInGUI(profile.id))
 			{
-				tiu.SetActive(false);
+				coinChoiceHelper.SetActive(false);
 				continue;
 			}
 		}

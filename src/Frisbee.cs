@@ -613,7 +613,7 @@ public class Frisbee : MonoBehaviour
 				RaycastHit hitInfo = new RaycastHit();
 				// The crash probe reaches 1% past the distance travelled this step, so a surface
 				// exactly at the step's end still counts as a hit.
-				float currentSpeedTimes1Dot01 = currentSpeedAfterRotation * Time.deltaTime * 1.01f;
+				float crashProbeDistance = currentSpeedAfterRotation * Time.deltaTime * 1.01f;
 				// Locked paths skip collision entirely, so scenery along a locked path never
 				// crashes the disc.
 				if(attachedToPath && level.GetPathFlightMode(attachedPathIndex) == Path.FlightMode.Locked) {
@@ -624,16 +624,16 @@ public class Frisbee : MonoBehaviour
 					// Three parallel rays are cast: one from the centre and two offset by 0.2
 					// units to the left and right. A narrow obstacle beside the centre ray is
 					// still caught.
-					hitSomething = Physics.Raycast(new Ray(ray1Pos, finalAbsoluteVelocityDirection), out hitInfo, currentSpeedTimes1Dot01, Globals.FRISBEE_CRASH_LAYERMASK);
+					hitSomething = Physics.Raycast(new Ray(ray1Pos, finalAbsoluteVelocityDirection), out hitInfo, crashProbeDistance, Globals.FRISBEE_CRASH_LAYERMASK);
 					if(! hitSomething) {
 						// try a right side one
 						Vector3 rightVec = transformCached.right * 0.2f; // probably not quite..
 						Vector3 ray2Pos = pos - rightVec;
-						hitSomething = Physics.Raycast(new Ray(ray2Pos, finalAbsoluteVelocityDirection), out hitInfo, currentSpeedTimes1Dot01, Globals.FRISBEE_CRASH_LAYERMASK);
+						hitSomething = Physics.Raycast(new Ray(ray2Pos, finalAbsoluteVelocityDirection), out hitInfo, crashProbeDistance, Globals.FRISBEE_CRASH_LAYERMASK);
 						if(! hitSomething) {
 							// try a left size one
 							Vector3 ray3Pos = pos + rightVec;
-							hitSomething = Physics.Raycast(new Ray(ray3Pos, finalAbsoluteVelocityDirection), out hitInfo, currentSpeedTimes1Dot01, Globals.FRISBEE_CRASH_LAYERMASK);
+							hitSomething = Physics.Raycast(new Ray(ray3Pos, finalAbsoluteVelocityDirection), out hitInfo, crashProbeDistance, Globals.FRISBEE_CRASH_LAYERMASK);
 						}
 					}
 				}
@@ -650,7 +650,7 @@ public class Frisbee : MonoBehaviour
 						// play crash effect
 						EffectManager.SpawnEffect("watersplash", hitInfo.point, Quaternion.identity, Vector3.one);
 						// cannot trust that hitinfo.distance is exact and the backdown might be too much
-						float effectiveHitDistance = Mathf.Min(currentSpeedTimes1Dot01, hitInfo.distance + 0.2f);
+						float effectiveHitDistance = Mathf.Min(crashProbeDistance, hitInfo.distance + 0.2f);
 						// move back
 						transformCached.position = pos + finalAbsoluteVelocityDirection * effectiveHitDistance;
 						// crash!
@@ -664,14 +664,14 @@ public class Frisbee : MonoBehaviour
 					}
 					else {
 						// check stats counter
-						FrisbeeCrashStatCounter h = hitInfo.collider.GetComponent<FrisbeeCrashStatCounter>();
-						if(h != null) {
-							h.CountUpStats();
+						FrisbeeCrashStatCounter statCounter = hitInfo.collider.GetComponent<FrisbeeCrashStatCounter>();
+						if(statCounter != null) {
+							statCounter.CountUpStats();
 						}
 						// check game event
-						FrisbeeCrashGameEvent i = hitInfo.collider.GetComponent<FrisbeeCrashGameEvent>();
-						if(i != null) {
-							i.TriggerEvent();
+						FrisbeeCrashGameEvent crashEvent = hitInfo.collider.GetComponent<FrisbeeCrashGameEvent>();
+						if(crashEvent != null) {
+							crashEvent.TriggerEvent();
 						}
 						// move back
 						transformCached.position = pos + finalAbsoluteVelocityDirection * hitInfo.distance;

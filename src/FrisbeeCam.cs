@@ -291,7 +291,7 @@ public class FrisbeeCam : MonoBehaviour {
 
         WorldIntroScreen worldIntroScreen = UIController.instance.PushScreen("worldintro") as WorldIntroScreen;
         bool skip = false;
-        bool hasShownCenterLabel = false;
+        bool hasShownWorldName = false;
         // Each clip plays to its end, one after another; the world name appears only during the
         // last clip, once it is past 30% through.
         for (int i = 0; i < aniStates.Length; ++i) {
@@ -308,8 +308,8 @@ public class FrisbeeCam : MonoBehaviour {
                     skip = true;
                     skipAniTime = aniState.time;
                 }
-                if (i == aniStates.Length - 1 && !hasShownCenterLabel && aniState.normalizedTime > INTRO_ANI_NORMTIME_FOR_WORLDNAME) {
-                    hasShownCenterLabel = true;
+                if (i == aniStates.Length - 1 && !hasShownWorldName && aniState.normalizedTime > INTRO_ANI_NORMTIME_FOR_WORLDNAME) {
+                    hasShownWorldName = true;
                     worldIntroScreen.ShowWorldName(GameController.instance.GetCurrentWorldName());
                 }
                 float fadeFactor;

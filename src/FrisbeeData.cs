@@ -337,10 +337,10 @@ public static class FrisbeeData
 
     public static Frisbee CreateFrisbee(FrisbeeID frisbeeId)
     {
-        GameObject frisbeeObject;
+        GameObject frisbeeModelParent;
         Transform modelParent, modelTrans;
         // The playable disc uses the frisbee layer, unlike the menu copy.
-        var frisbee = CreateBaseFrisbee(frisbeeId, Globals.LAYER_FRISBEE, out frisbeeObject, out modelParent, out modelTrans);
+        var frisbee = CreateBaseFrisbee(frisbeeId, Globals.LAYER_FRISBEE, out frisbeeModelParent, out modelParent, out modelTrans);
         var frisbeeColliderMesh = Resources.Load(COLLIDERMESH_PATH, typeof(Mesh)) as Mesh;
 
         if (frisbeeColliderMesh == null)
@@ -353,7 +353,7 @@ public static class FrisbeeData
         {
             // The collider goes on the prefab instance, not on the root. The AudioSource and the
             // Frisbee component go on the root.
-            MeshCollider meshCollider = frisbeeObject.AddComponent<MeshCollider>();
+            MeshCollider meshCollider = frisbeeModelParent.AddComponent<MeshCollider>();
             // Unity lets a mesh collider sit on a moving non-kinematic rigidbody and collide with
             // other mesh colliders only when it is convex.
             meshCollider.convex = true;

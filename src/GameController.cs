@@ -676,8 +676,8 @@ public class GameController : IGameEventSource
 			PlayerData.instance.missions.EndGame(levelResult > LevelStatus.Unlocked);
 			
 			// Collect final level end coins
-			int xpEarned = starCoins + stars / 3;
-			PlayerData.instance.stats[Stat.Total_Coins_Collected] += xpEarned;
+			int coinsEarned = starCoins + stars / 3;
+			PlayerData.instance.stats[Stat.Total_Coins_Collected] += coinsEarned;
 			
 			// Collect gifts
 			giftLootTablesForLevelEnd.Clear();
@@ -705,7 +705,7 @@ public class GameController : IGameEventSource
 			{
 				headerText = Strings.Get(StringID.LEVELEND_HEADER_CRASH);
 			}
-			UIController.instance.PushLevelEndScreen(headerText, levelResult, trophiesFound, frisbeesUnlocked, giftLootTablesForLevelEnd, stars, xpEarned,
+			UIController.instance.PushLevelEndScreen(headerText, levelResult, trophiesFound, frisbeesUnlocked, giftLootTablesForLevelEnd, stars, coinsEarned,
 			                                         unlockedBonusLevelWorldIndex, unlockedBonusLevelLevelIndex);
 		}
 		else

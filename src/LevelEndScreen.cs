@@ -96,12 +96,12 @@ public class LevelEndScreen : UIScreen
         threeDTrans.parent = UIController.instance.cameraUI3D.transform;
         threeD = threeDGo.GetComponent<LevelEnd3D>();
 
-        GameObject overlay = (GameObject)Instantiate(overlayPrefab);
-        Transform overlayTrans = overlay.transform;
+        GameObject overlayGo = (GameObject)Instantiate(overlayPrefab);
+        Transform overlayTrans = overlayGo.transform;
         overlayTrans.parent = UIController.instance.overlayAnchor.transform;
         overlayTrans.localScale = Vector3.one;
         overlayTrans.localPosition = Vector3.zero;
-        this.overlay = overlay.GetComponent<LevelEndOverlay>();
+        this.overlay = overlayGo.GetComponent<LevelEndOverlay>();
         
         SetupButtonCallback(this.overlay.buttonNextOrSkip.gameObject, "NextOrSkipButtonClicked");
         SetupButtonCallback(this.overlay.buttonMainMenu.gameObject, "MainMenuButtonClicked");

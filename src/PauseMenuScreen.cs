@@ -67,12 +67,12 @@ public class PauseMenuScreen : UIScreen
 		var world = GameData.GetWorldType(PlayerData.instance.currentWorldIndex);
 		// The skip label shows only in a normal world whose next level exists but is still
 		// locked; otherwise the next icon shows.
-		bool evenHasNextLevelUnlocked = (world == GameData.WorldType.Normal)
+		bool showSkipLabel = (world == GameData.WorldType.Normal)
 			&& GameController.instance.HasNextLevelInWorld() //There is a new level.
 			&& !GameController.instance.HasUnlockedNextLevelInWorld();
 		
-		buttonNextOrSkipLabel.gameObject.active = evenHasNextLevelUnlocked;
-		buttonNextOrSkipIcon.active = !evenHasNextLevelUnlocked;
+		buttonNextOrSkipLabel.gameObject.active = showSkipLabel;
+		buttonNextOrSkipIcon.active = !showSkipLabel;
 	}
 	#endregion // UIScreen IMPLEMENTATION
 	

@@ -293,9 +293,9 @@ public class PlayerData
 		return unboostedXp + stats[Stat.XpBoostLevel];
 	}
 
-	public void AddXpWithBoost(int _xp)
+	public void AddXpWithBoost(int unboostedXp)
 	{
-		xp += _xp + Mathf.FloorToInt(GetEffectForCurrentLevel(Stat.XpBoostLevel));
+		xp += unboostedXp + Mathf.FloorToInt(GetEffectForCurrentLevel(Stat.XpBoostLevel));
 	}
 
 	int _currentWorldIndex;

@@ -246,17 +246,17 @@ public class StatMission : Mission
 	{
 		if(!_complete && _currentWorld >= 0)
 		{
-			StatMissionInfo i = info;
+			StatMissionInfo statInfo = info;
 
-			if(i.completeIfEqual && _count == _goal && (levelComplete || !i.noCrash))
+			if(statInfo.completeIfEqual && _count == _goal && (levelComplete || !statInfo.noCrash))
 			{
 				Complete();
 			}
-			else if(i.completeIfLess && _count < _goal && (levelComplete || !i.noCrash))
+			else if(statInfo.completeIfLess && _count < _goal && (levelComplete || !statInfo.noCrash))
 			{
 				Complete();
 			}
-			else if(i.noCrash && !levelComplete && _count != 0)
+			else if(statInfo.noCrash && !levelComplete && _count != 0)
 			{
 				_count = 0;
 				isDirty = true;

@@ -526,11 +526,11 @@ public class TrophyBrowserScreen : UIScreen
 					Debug.Log("overwrite set to " + gridsOfItems[component,0].position.y);
 					overWritesForY.Add(gridsOfItems[component,0].position.y);	
 				
-					for(int trophyIndex = 0; trophyIndex < elementsInEachRow; trophyIndex++)
+					for(int column = 0; column < elementsInEachRow; column++)
 					{
 						//Sync each item
-						int trophy = component*elementsInEachRow + trophyIndex;
-						elements[trophy].overWriteY = overWritesForY[component];
+						int trophyIndex = component*elementsInEachRow + column;
+						elements[trophyIndex].overWriteY = overWritesForY[component];
 					}
 				}	
 			}	

@@ -139,8 +139,8 @@ public static class TrophyData
 		
 		// Enum.GetValues returns values sorted by their numeric value, so the last element is the
 		// highest TrophyID.
-		TrophyID[] arr = (TrophyID[]) Enum.GetValues(typeof(TrophyID));
-		int highestTrophyID = (int) arr[arr.Length - 1];
+		TrophyID[] allTrophies = (TrophyID[]) Enum.GetValues(typeof(TrophyID));
+		int highestTrophyID = (int) allTrophies[allTrophies.Length - 1];
 		
 		// Sized highest + 1 so that any defined TrophyID can be used as an index, even if the enum
 		// values have gaps.
@@ -148,7 +148,7 @@ public static class TrophyData
 		
 		// Counts the defined trophies, not the array slots. GetCompleteFactor in TrophyStatusIndex
 		// divides by this count.
-		_trophyCount = arr.Length;
+		_trophyCount = allTrophies.Length;
 		
 		_trophies[(int)TrophyID.Trophy_1_1] = new TrophyDataEntry
 		{

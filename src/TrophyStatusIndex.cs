@@ -134,16 +134,16 @@ public class TrophyStatusIndex
 	/// </summary>
 	public override string ToString()
 	{
-		int trophies = 0;
+		int unlockedCount = 0;
 		foreach (TrophyStatus status in _status)
 		{
 			if (status == TrophyStatus.Unlocked)
 			{
-				trophies++;
+				unlockedCount++;
 			}
 		}
 		
-		string[] words = new string[trophies + 1];
+		string[] words = new string[unlockedCount + 1];
 		
 		int index = 0;
 		

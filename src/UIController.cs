@@ -197,10 +197,10 @@ public class UIController : MonoBehaviour
 	#endregion // SCREEN STACK
 
 	#region TYPED PUSHES
-	public void PushLevelEndScreen(string header, LevelStatus levelResult, List<TrophyID> trophies, List<FrisbeeID> frisbees, List<LootTableID> giftLootTables, int stars, int xpEarned, int unlockedBonusLevelWorldIndex, int unlockedBonusLevelLevelIndex)
+	public void PushLevelEndScreen(string header, LevelStatus levelResult, List<TrophyID> trophies, List<FrisbeeID> frisbees, List<LootTableID> giftLootTables, int stars, int coinsEarned, int unlockedBonusLevelWorldIndex, int unlockedBonusLevelLevelIndex)
 	{
 		LevelEndScreen screen = (LevelEndScreen)PushScreen(SCREEN_LEVELEND);
-		screen.RunLevelEndSequence(header, levelResult, trophies, frisbees, giftLootTables, stars, xpEarned, unlockedBonusLevelWorldIndex, unlockedBonusLevelLevelIndex);
+		screen.RunLevelEndSequence(header, levelResult, trophies, frisbees, giftLootTables, stars, coinsEarned, unlockedBonusLevelWorldIndex, unlockedBonusLevelLevelIndex);
 	}
 
 	public void PushBuyLevelScreen(int world, int level, LevelUnlockScreen.SkipAction skipAction)

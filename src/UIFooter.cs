@@ -24,10 +24,10 @@ public class UIFooter : MonoBehaviour {
     void PlaceFooter()
     {
         Transform myTransform = transform;
-        Transform uiFotterTransfrom = ((GameObject)Instantiate(Resources.Load("gui/elements/backpack_footer"))).transform;
-        uiFotterTransfrom.parent = myTransform;
+        Transform footerTransform = ((GameObject)Instantiate(Resources.Load("gui/elements/backpack_footer"))).transform;
+        footerTransform.parent = myTransform;
         // Scale (1, 1, 0) keeps the footer at unit size and flat in z under its new parent.
-        uiFotterTransfrom.localScale = Vector3.up+Vector3.right;
-		uiFotterTransfrom.GetComponent<Backpack>().Init(myMenu);
+        footerTransform.localScale = Vector3.up+Vector3.right;
+		footerTransform.GetComponent<Backpack>().Init(myMenu);
     }
 }

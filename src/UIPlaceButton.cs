@@ -29,26 +29,26 @@ public class UIPlaceButton : MonoBehaviour {
 	
 	void PlaceButtonOn(UISlicedSprite backGround, Button b)
 	{	
-        Transform ribbon = null;
+        Transform button = null;
         Transform bgTransform = backGround.transform;
         try {
 		     // A missing resource makes Resources.Load return null, and Instantiate then throws
 		     // ArgumentException. That button is logged and skipped.
-		     ribbon = ((GameObject)Instantiate(Resources.Load("gui/elements/"+b.buttonName))).transform;
+		     button = ((GameObject)Instantiate(Resources.Load("gui/elements/"+b.buttonName))).transform;
         }catch (System.ArgumentException e){
             Debug.LogError("cant find gui/elements/" + b.buttonName+". "+e);
             return;
         }
     
-		// solves position problem, sets the ribbon x/z, so it will always be straight on pixel
-		ribbon.parent = bgTransform.parent;
+		// solves position problem, sets the button x/z, so it will always be straight on pixel
+		button.parent = bgTransform.parent;
 		// Shifting by -0.5 and rounding gives whole-pixel positions. With scale.x 201, position 0
 		// and positioning 0.5: round(100.5 - 0.5) = 100.
-		ribbon.localPosition = Vector3.up * Mathf.Round(bgTransform.localScale.y* b.positioning.y + bgTransform.localPosition.y - 0.5f) +
+		button.localPosition = Vector3.up * Mathf.Round(bgTransform.localScale.y* b.positioning.y + bgTransform.localPosition.y - 0.5f) +
 		Vector3.right * Mathf.Round(bgTransform.localScale.x * b.positioning.x + bgTransform.localPosition.x - 0.5f);
-		ribbon.localScale = Vector3.one;
+		button.localScale = Vector3.one;
 		
-		ribbon.GetComponent<UIButtonMessage>().target = b.target;
-		ribbon.GetComponent<UIButtonMessage>().functionName = b.functionName;
+		button.GetComponent<UIButtonMessage>().target = b.target;
+		button.GetComponent<UIButtonMessage>().functionName = b.functionName;
 	}
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class UISwipe : MonoBehaviour
 {
-    const string frefixFunction = "Swipe";
+    const string prefixFunction = "Swipe";
     const float MINIMUM_SWIPE_DISTANCE_IN_INCHES = 0.05f; // one inch = 2.54 centimers
     const float MAXIMUM_SWIPE_TIME_IN_SECONDS = 0.1f;
     const float MINIMUMSPEED = 0.5f;   // setup in pixels densty pr second. as soon the pr inch pr sec is under this, it willnot be accepted
@@ -93,8 +93,8 @@ public class UISwipe : MonoBehaviour
             }
         }
         debugstring = "OKSwipe" + direction;
-        target.SendMessage(frefixFunction + direction, gameObject, SendMessageOptions.DontRequireReceiver);
-        Debug.Log(frefixFunction + direction);
+        target.SendMessage(prefixFunction + direction, gameObject, SendMessageOptions.DontRequireReceiver);
+        Debug.Log(prefixFunction + direction);
     }
 
     void OnGUI()

@@ -122,12 +122,12 @@ public class WorldSelectionScreen : UIScreen
 		{
 			for(int columns = 0; columns < elementsInEachRow; columns++)
 			{
-				GameObject gameObject = NGUITools.AddChild(grids[component].gameObject, prefabItem);
-				gridsOfItems[component,columns] = gameObject.transform;
-				gameObject.name = "" + columns + Strings.Get(GameData.GetWorldName(columns)) + "";
+				GameObject item = NGUITools.AddChild(grids[component].gameObject, prefabItem);
+				gridsOfItems[component,columns] = item.transform;
+				item.name = "" + columns + Strings.Get(GameData.GetWorldName(columns)) + "";
 				
-				GameObject pickupPrefab = Resources.Load(GameData.WORLD_MENU_MODEL_DIR + GameData.GetWorldMenuModelName(columns)) as GameObject;
-				GameObject gameObject3D = GameObject.Instantiate(pickupPrefab) as GameObject;
+				GameObject worldModelPrefab = Resources.Load(GameData.WORLD_MENU_MODEL_DIR + GameData.GetWorldMenuModelName(columns)) as GameObject;
+				GameObject gameObject3D = GameObject.Instantiate(worldModelPrefab) as GameObject;
 				
 				gameObject3D.layer = Layers.MENU;
 
@@ -139,7 +139,7 @@ public class WorldSelectionScreen : UIScreen
 
 				
 				GameObject gameObject3DOverlay = NGUITools.AddChild(overlayGrid[component].gameObject, prefabItemOverlay);
-				UIWorldHelper helper = gameObject.GetComponent<UIWorldHelper>();
+				UIWorldHelper helper = item.GetComponent<UIWorldHelper>();
 				helper.InitWorld(columns, gameObject3DOverlay.GetComponent<UIWorldOverlayHelper>());
 				
 				worldHelpers.Add(helper);
@@ -259,7 +259,7 @@ public class WorldSelectionScreen : UIScreen
 				for(int columns = 0; columns < elementsInEachRow; columns++)
 				{
 					//Sync each item
-					int indexCount = columns + component*elementsInEachRow;
+					int worldIndex = columns + component*elementsInEachRow;
 					
 					//Grid item screenpos
 					Vector3 screenPos = UIController.instance.cameraUIMain.WorldToScreenPoint(gridsOfItems[component,columns].position);
@@ -270,11 +270,11 @@ public class WorldSelectionScreen : UIScreen
 					if(DeviceInfo.isIPad())
 					{
 						// The Y lift is scaled by the same iPad factor as the models.
-						gridsOfItems3D[component,columns].position = worldPos + (GameData.GetWorldYOffset(indexCount) + yOffset3DElements)*Vector3.up*Globals.MODELDOWNSCALEFORIPAD ; // upscaled for v1.2
+						gridsOfItems3D[component,columns].position = worldPos + (GameData.GetWorldYOffset(worldIndex) + yOffset3DElements)*Vector3.up*Globals.MODELDOWNSCALEFORIPAD ; // upscaled for v1.2
 					}
 					else
 					{
-						gridsOfItems3D[component,columns].position = worldPos + (GameData.GetWorldYOffset(indexCount) + yOffset3DElements)*Vector3.up;
+						gridsOfItems3D[component,columns].position = worldPos + (GameData.GetWorldYOffset(worldIndex) + yOffset3DElements)*Vector3.up;
 					}
 				}
 			}

@@ -224,17 +224,17 @@ namespace UnityEngine
 		/// <summary>A collider enters a trigger: each side's object, and the object of the Rigidbody above it, gets OnTriggerEnter with the other collider.</summary>
 		public static void EnterTrigger(Collider trigger, Collider other)
 		{
-			Touch("OnTriggerEnter", trigger, other);
-			Touch("OnTriggerEnter", other, trigger);
+			SendTriggerMessage("OnTriggerEnter", trigger, other);
+			SendTriggerMessage("OnTriggerEnter", other, trigger);
 		}
 
 		public static void ExitTrigger(Collider trigger, Collider other)
 		{
-			Touch("OnTriggerExit", trigger, other);
-			Touch("OnTriggerExit", other, trigger);
+			SendTriggerMessage("OnTriggerExit", trigger, other);
+			SendTriggerMessage("OnTriggerExit", other, trigger);
 		}
 
-		private static void Touch(string message, Collider collider, Collider other)
+		private static void SendTriggerMessage(string message, Collider collider, Collider other)
 		{
 			collider.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
 			for (Transform t = collider.transform.parent; (object)t != null; t = t._parent)
