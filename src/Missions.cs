@@ -52,7 +52,7 @@ public class Missions : UIScreen
 		for(int i = 0; i < MissionControl.SLOT_COUNT; i++)
 		{
 			Mission m = PlayerData.instance.missions[i];
-			// missionItems must hold at least MissionCount entries or this index goes out of
+			// missionItems must hold at least MissionControl.SLOT_COUNT entries or this index goes out of
 			// range.
 			missionItems[i].SetToMission(m);
 		}

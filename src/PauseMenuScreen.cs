@@ -160,7 +160,7 @@ public class PauseMenuScreen : UIScreen
 			}
 			else
 			{
-				// With a locked next level outside challenge worlds there is no skip, so the
+				// With a locked next level outside normal worlds there is no skip, so the
 				// button quits to world selection.
 				Seltalio.Plugins.Flurry.Flurry.LogEventWithAParameter(string.Format(Globals.FLURRY_GAME_OVER_EVENT, 
 					playerData.currentWorldIndex,

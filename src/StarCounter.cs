@@ -454,7 +454,7 @@ public class StarCounter : MonoBehaviour
 			}
 			else if (state == State.Showing)
 			{
-				// start and continue in the shownrecursively part of coroutine
+				// start and continue in the showing part of the coroutine
 				gameObject.SetActiveRecursively(true);
 				// update icon
 				UpdateIcon();

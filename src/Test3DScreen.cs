@@ -109,7 +109,7 @@ public class Test3DScreen : UIScreen
 	#region POSITION 3D OBJECTS
 	private void LateUpdate()
 	{
-		// Position the 3D items in world rooms with X and Y from their corresponding grid
+		// Position the 3D items in world space with X and Y from their corresponding grid
 		// items. We need to wait with it and make sure the items have been repositioned.
 		if(hasSetIndividual3DItemsPosition == false && mainGrid.repositionNow == false)
 		{

@@ -171,8 +171,8 @@ public class UIController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Freezes (or lets run) what is drawn behind the screens. Nothing is drawn in this port, so the
-	/// state is kept and its changes are logged.
+	/// Freezes (or lets run) what is drawn behind the screens. Nothing is drawn behind them here, so
+	/// only the state is kept and its changes are logged.
 	/// </summary>
 	public void SetBackgroundFreeze(bool freeze)
 	{
